@@ -3,8 +3,6 @@ using System.Resources;
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.BaseClasses.EditDriver.GUIs;
 using BradeVel.BaseClasses.EditDriver.TagData;
-using BradeVel.Drivers.SIES7TCP.GUIs;
-using BradeVel.Drivers.SIES7TCP.GUIs.VirtualMode;
 using BradeVel.Drivers.SIES7TCP.TagData;
 using BradeVel.Drivers.SIES7TCP.TagData.Controls.VirtualMode;
 

@@ -815,7 +815,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 			case 37u:
 			{
-				string dataTypeName = GetDataTypeName(userDefinedDataType.BaseType);
+				string dataTypeName = GetDataTypeName(userDefinedDataType.SubInfo.BaseType);
 				if (!IsBaseDataType(dataTypeName))
 				{
 					arrayList.Add(dataTypeName);
@@ -1245,7 +1245,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 
 		public ImportLog ImportViaTagImportDlg(
 			ImportKind importKind,
-			Form guiOwner,
+			System.Windows.Forms.Form guiOwner,
 			ArrayList DataTypeList,
 			ArrayList TagList,
 			ArrayList ScopeList,
@@ -1274,7 +1274,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 						// The counter's range is the tag count; SetTagInfoInformation advances it
 						// once per tag.
 						m_ImportCounter = new ImportCounter(TagList.Count, messageForm);
-						((Form)messageForm).Owner = guiOwner;
+						((System.Windows.Forms.Form)messageForm).Owner = guiOwner;
 						((Control)(object)messageForm).Show();
 						m_DataTypeList = DataTypeList;
 						m_Log = importLog;
@@ -1286,7 +1286,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 						ImportScopeInfo(importLog, ScopeList, ref m_OverWrite);
 						ImportTagData(importLog, TagList, AddrInfoList, ref m_OverWrite);
 						UpdateTimestamp();
-						((Form)messageForm).Close();
+						((System.Windows.Forms.Form)messageForm).Close();
 					}
 				}
 				finally
@@ -1336,7 +1336,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					string message = string.Format(TagDef.GetString("MSG_ERROR_REPLACE_EXISTED_DATA"), ((BaseNameTagData)tagDataType).Name, TagDef.GetString("CONFLICT_TYPE_NAME_DATATYPE"));
 					using (TagDataConfirmForm tagDataConfirmForm = new TagDataConfirmForm(TagDef.GetString("DIALOG_TITLE_TAG_IMPORT"), message, SystemIcons.Exclamation))
 					{
-						((Form)tagDataConfirmForm).ShowDialog();
+						((System.Windows.Forms.Form)tagDataConfirmForm).ShowDialog();
 						tagDataDialogResult = tagDataConfirmForm.DlgResult;
 					}
 					switch (tagDataDialogResult)

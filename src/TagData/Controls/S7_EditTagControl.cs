@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver.TagData;
 using BradeVel.BaseClasses.EditDriver.TagData.Control;
-using BradeVel.Drivers.SIES7TCP.Common;
 
 namespace BradeVel.Drivers.SIES7TCP.TagData.Controls 
 {
