@@ -762,9 +762,9 @@ namespace BradeVel.Drivers.SIES7TCP
                         }
                         else
                         {
-                            // Without the option, code 11 loads as English even though 11 is odd,
-                            // so saving again writes 2 instead of 11.
-                            rdEnglish.Checked = true;
+                            // Without the option, code 11 keeps its German notation, so saving
+                            // again writes 3.
+                            rdGerman.Checked = true;
                             m_PLCSeriesIndexOrg = 0;
                             if (cbPLCType.SelectedIndex != -1)
                                 cbPLCType.SelectedIndex = 0;

@@ -296,16 +296,13 @@ namespace BradeVel.Drivers.SIES7TCP
 
                 int nChangeStatus = _SelectTagControl.GetChangeStatus();
                 // When the type is unchanged from load and the tag control reports a change, that
-                // status is stored under the model key in place of the formatted model.
+                // status is stored under its own key, beside the formatted model.
                 if (_InitModel == currentModel && nChangeStatus != 0)
                 {
-                    m_api[string.Format("[node],{0}", "model")] = nChangeStatus;
+                    m_api[string.Format("[node],{0}", "ChangeStatus")] = nChangeStatus;
                 }
-                else
-                {
-                    m_api[string.Format("[node],{0}", "model")] =
-                        string.Format("{0:000}", currentModel);
-                }
+                m_api[string.Format("[node],{0}", "model")] =
+                    string.Format("{0:000}", currentModel);
                 _SelectTagControl.SaveTagFile();
             }
             else

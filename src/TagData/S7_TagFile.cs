@@ -747,10 +747,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		}
 
 		/// <summary>
-		/// Each target index is lowered by the number of deleted indexes below it. The loop breaks
-		/// at the first deleted index not below the target, which is only correct because
-		/// delTagInfoList is sorted descending... so the count stops early; e.g. deleted {5,2},
-		/// target 7 counts both and becomes 5, target 3 breaks at 5 and stays 3.
+		/// Each target index is lowered by the number of deleted indexes below it; e.g. deleted
+		/// {5,2}, target 7 counts both and becomes 5, target 3 counts 2 and becomes 2.
 		/// </summary>
 		private void UpdateAddressInfoAfterDelete(
 			ArrayList targetTagInfoList,
@@ -761,14 +759,10 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				int num = 0;
 				foreach (TagInfo delTagInfo in delTagInfoList)
 				{
-					// Because the list is in descending order, this break fires on the largest
-					// deleted index when it is not below the target, even if smaller deleted
-					// indexes are.
-					if (delTagInfo.Info1 >= targetTagInfo.Info1)
+					if (delTagInfo.Info1 < targetTagInfo.Info1)
 					{
-						break;
+						num++;
 					}
-					num++;
 				}
 				if (num > 0)
 				{

@@ -552,6 +552,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
 
             string[] devName = null;
 
+            // The area list follows the tag set's model, not whatever series was set last.
+            m_iS7Series.SetModel(model);
             if (m_iS7Series.GetDeviceInfo(Group, this._DevTable, out devName))
             {
                 this._DevNameList.Items.AddRange(devName);

@@ -54,8 +54,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls.VirtualMode
             if(TagFileObj == null)
                 return;
 
-            // Sized for every type, but unnamed and struct-array types are skipped, so trailing
-            // slots stay null.
+            // Sized for every type; unnamed and struct-array types are skipped, and the unused
+            // trailing slots are cut off before sorting.
             string[] Items = new string[TagFileObj.DataTypes.Count];
             int index = 0;
             for(int i = 0; i < TagFileObj.DataTypes.Count; i++)
@@ -65,8 +65,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls.VirtualMode
                     Items[index++] = Type.Name;
             }
 
-			// Array.Sort puts the null slots first, so the leftover empty entries appear at the
-			// top of the sorted list.
+			Array.Resize(ref Items, index);
 			Array.Sort(Items);
 			SetCmbBoxItem(cmbShowFilter, Items);
 		}
