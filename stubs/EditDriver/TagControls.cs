@@ -537,7 +537,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		private IDriverProperty _DrvProp;
 		private DriverTagData _Helper;
 		private readonly ArrayList _Files = new ArrayList();
-		private readonly ArrayList _Removed = new ArrayList();
 		private int _ChangeStatus;
 		private int _MaxCount;
 		private UsingTagInfomation _UsingTagInfo;
@@ -682,20 +681,19 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			return true;
 		}
 
-		/// <summary>Forgets the tag sets that are neither selected nor used by a screen.</summary>
+		/// <summary>Forgets the new tag sets that are not selected; kept ones stay.</summary>
 		public void RemoveUnuseTagData()
 		{
+			TagFile selected = SelectedFile;
 			for (int i = _Files.Count - 1; i >= 0; i--)
 			{
-				TagFile file = (TagFile)_Files[i];
-				bool used = _UsingTagInfo != null && _UsingTagInfo.Informations.Length > 0 && file.Model == InitModel;
-				if (i != _TagDataList.SelectedIndex && !used && !IsSaved(file))
+				if (_Files[i] != selected && !IsSaved((TagFile)_Files[i]))
 				{
-					_Removed.Add(file.Model);
 					_Files.RemoveAt(i);
 					_TagDataList.Items.RemoveAt(i);
 				}
 			}
+			_TagDataList.SelectedIndex = _Files.IndexOf(selected);
 		}
 
 		private bool IsSaved(TagFile file)
