@@ -105,8 +105,11 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			get
 			{
 				ArrayList tags = new ArrayList();
-				foreach (ListViewItem item in ListView.SelectedItems)
-					tags.Add(item.Tag);
+				foreach (ListViewItem item in ListView.Items)
+				{
+					if (item.Selected)
+						tags.Add(item.Tag);
+				}
 				return tags;
 			}
 		}
@@ -197,7 +200,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
 		protected virtual void UpdateButtonEnabled()
 		{
-			bool selected = _TagListView != null && _TagListView.ListView.SelectedItems.Count > 0;
+			bool selected = _TagListView != null && _TagListView.SelectedTags.Count > 0;
 			_AddButton.Enabled = !ViewMode;
 			_EditButton.Enabled = !ViewMode && selected;
 			_DeleteButton.Enabled = !ViewMode && selected;
