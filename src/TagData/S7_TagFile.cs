@@ -1258,10 +1258,11 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				{
 					if (ImportKind.Calculate == importKind)
 					{
-						// A size check lifts the size limit and backs up tag and member info so
-						// the trial import can be undone in finally.
+						// A size check lifts the size limit and backs up tag and member info and the
+						// file's lists so the trial import can be undone in finally.
 						base.MaxSize = uint.MaxValue;
 						BackupInfo(DataTypeList, TagList, restore: false);
+						BackupLists(restore: false);
 					}
 					using (TagDataProgressForm messageForm = new TagDataProgressForm(caption, text))
 					{
@@ -1285,11 +1286,13 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				finally
 				{
-					// Restores the limit and the backed-up info even when the import throws.
+					// Restores the limit, the backed-up info and the file's lists even when the import
+					// throws.
 					if (ImportKind.Calculate == importKind)
 					{
 						base.MaxSize = maxSize;
 						BackupInfo(DataTypeList, TagList, restore: true);
+						BackupLists(restore: true);
 					}
 				}
 			}

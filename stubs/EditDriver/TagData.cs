@@ -109,10 +109,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			return true;
 		}
 
-		/// <summary>True when the XML elements read fit the members.</summary>
+		/// <summary>True when the XML elements read fit the members: a name and a type each.</summary>
 		protected virtual bool ValidateMemberCount(ElementList Elements)
 		{
-			return Elements.Count == MemberList.Count;
+			return MemberList.Count > 0 && Elements.Count == MemberList.Count * 2;
 		}
 
 		protected virtual object GetExportAdditionalMemInfo(TagInfo tagInfo, ArrayList addrInfoList)
@@ -120,32 +120,39 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			return null;
 		}
 
-		/// <summary>Writes the members, each with its address from the export list.</summary>
+		/// <summary>Writes each member as its name, its type and, where the driver gives one, its address.</summary>
 		public void Export(XmlTagDataWriter xmlWriter, ArrayList addrInfoList)
 		{
+			xmlWriter.WriteStartElement("Members");
 			foreach (TagInfo member in MemberList)
 			{
-				xmlWriter.WriteStartElement("Member");
-				xmlWriter.WriteAttributeString("Name", member.Name);
-				xmlWriter.WriteAttributeString("Type", member.TypeName);
+				xmlWriter.WriteElementString("Name", member.Name);
+				xmlWriter.WriteElementString("Type", member.TypeName);
 				object address = GetExportAdditionalMemInfo(member, addrInfoList);
 				if (address != null)
-					xmlWriter.WriteAttributeString("Address", address.ToString());
-				xmlWriter.WriteEndElement();
+					xmlWriter.WriteElementString("Address", address.ToString());
 			}
+			xmlWriter.WriteEndElement();
 		}
 
-		/// <summary>Reads the members and their addresses into the list.</summary>
+		/// <summary>Reads the member elements in order; an address goes to the list through the driver.</summary>
 		public bool Import(ElementList Elements, ArrayList addrInfoList)
 		{
 			MemberList.Clear();
+			TagInfo member = null;
 			foreach (XmlElement element in Elements)
 			{
-				TagInfo member = NewTagInfoHelper();
-				member.Name = element.GetAttribute("Name");
-				member.TypeName = element.GetAttribute("Type");
-				MemberList.Add(member);
-				if (!ImportAddressInfoToList(member, element.GetAttribute("Address"), addrInfoList))
+				if (element.Name == "Name")
+				{
+					member = NewTagInfoHelper();
+					member.Name = element.InnerText;
+					MemberList.Add(member);
+				}
+				else if (member == null)
+					return false;
+				else if (element.Name == "Type")
+					member.TypeName = element.InnerText;
+				else if (!ImportAddressInfoToList(member, element.InnerText, addrInfoList))
 					return false;
 			}
 			return ValidateMemberCount(Elements);
@@ -320,12 +327,12 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			case TypeID.UDINT:
 			case TypeID.TIME:
 			case TypeID.TIME_OF_DAY:
-				return TypeGroup.DWORD;
 			case TypeID.REAL:
+				return TypeGroup.DWORD;
+			case TypeID.LREAL:
 				return TypeGroup.DFLOAT;
 			case TypeID.LWORD:
 			case TypeID.INT64:
-			case TypeID.LREAL:
 				return TypeGroup.LWORD;
 			case TypeID.TYPE_STRING:
 				return TypeGroup.String;
@@ -342,8 +349,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			case TypeGroup.BIT: return 1;
 			case TypeGroup.BYTE: return id == TypeID.DATE_AND_TIME ? 64u : 8u;
 			case TypeGroup.WORD: return 16;
-			case TypeGroup.DWORD:
-			case TypeGroup.DFLOAT: return 32;
+			case TypeGroup.DWORD: return 32;
 			default: return 64;
 			}
 		}
@@ -452,8 +458,12 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 				StructureInfo structure = (StructureInfo)NewStructureInfoHelper();
 				SubInfo = structure;
 				ElementList members = new ElementList();
-				foreach (XmlElement member in element.GetElementsByTagName("Member"))
-					members.Add(member);
+				XmlElement list = element["Members"];
+				foreach (XmlNode member in list != null ? list.ChildNodes : element.ChildNodes)
+				{
+					if (member is XmlElement)
+						members.Add(member);
+				}
 				if (!structure.Import(members, addrInfoList))
 					return false;
 			}
@@ -549,6 +559,18 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			AddLog(kind, logKind, ObjectName, GetResourceString(Key));
 		}
 
+		/// <summary>Adds another log's lines and counts to this one.</summary>
+		public void Merge(ImportLog other)
+		{
+			foreach (DictionaryEntry entry in other._Lists)
+			{
+				LogList from = (LogList)entry.Value, to = this[(DataKind)entry.Key];
+				to.Lines.AddRange(from.Lines);
+				to.SuccessCount += from.SuccessCount;
+				to.ErrorCount += from.ErrorCount;
+			}
+		}
+
 		/// <summary>The text of a log key; a driver adds its own.</summary>
 		protected virtual string GetResourceString(string Key)
 		{
@@ -608,6 +630,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			{ "MSG_ERROR_CODE", "Error {0}" },
 			{ "XML_INFO_SKIP_EXIST", "Skipped: it exists already." },
 			{ "XML_INFO_IMPORT_SUCCESS", "Imported." },
+			{ "XML_ERROR_INVALID_DATA", "Skipped: the name, the type or the address is not valid." },
 		};
 
 		public static string GetString(string Key)

@@ -346,7 +346,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			case TagDataType.TypeGroup.WORD:
 				return Tag16BitType;
 			case TagDataType.TypeGroup.DWORD:
-			case TagDataType.TypeGroup.DFLOAT:
 				return Tag32BitType;
 			default:
 				return Tag64BitType;
@@ -550,7 +549,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			}
 			ArrayList dataTypeList = new ArrayList();
 			foreach (TagDataType type in DataTypes)
-				dataTypeList.Add(Clone(type));
+			{
+				if (IsUsedBy(type.Name, tags, dataTypeList))
+					dataTypeList.Add(Clone(type));
+			}
 			copy.DataTypes.AddRange(dataTypeList);
 			ArrayList addrInfoList = new ArrayList();
 			GetAddressInfoListForCopy(tagList, dataTypeList, addrInfoList);
@@ -565,6 +567,20 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			writer.Write((ushort)addrInfoList.Count);
 			writer.Write(addrBytes);
 			return stream.ToArray();
+		}
+
+		/// <summary>True when a tag, or a member of a type already taken, uses the type.</summary>
+		private static bool IsUsedBy(string TypeName, ArrayList tags, ArrayList types)
+		{
+			ArrayList users = new ArrayList(tags);
+			foreach (TagDataType type in types)
+				users.AddRange(type.MemberList ?? new ArrayList());
+			foreach (TagInfo user in users)
+			{
+				if (string.Equals(user.TypeName, TypeName, StringComparison.OrdinalIgnoreCase))
+					return true;
+			}
+			return false;
 		}
 
 		/// <summary>Pastes a clipboard buffer; names that exist are replaced only with OverWrite.</summary>
@@ -585,7 +601,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 				return 1;
 			foreach (TagDataType type in typeList)
 			{
-				if (!ContainsDataType(type.Name))
+				if (!ContainsDataType(type.Name) && SetBaseTypeID(type) && SetMemberTypeID(type))
 					AddTagDataType(type, GetAddressInfoList(type, addrInfoImpList), false);
 			}
 			uint result = 0;
@@ -710,13 +726,23 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 		public virtual ImportLog Import(ArrayList DataTypeList, ArrayList TagList, ArrayList ScopeList, ArrayList AddrInfoList, OverWriteMode OverWrite)
 		{
 			ImportLog log = new ImportLog();
-			foreach (TagDataType type in DataTypeList)
+			// A type goes in once the types its members and elements use are there.
+			ArrayList pending = new ArrayList(DataTypeList);
+			for (bool progress = true; progress && pending.Count > 0;)
 			{
-				if (ContainsDataType(type.Name) && OverWrite == OverWriteMode.NoToAll)
-					continue;
-				uint result = SetBaseTypeID(type) && SetMemberTypeID(type) ? AddTagDataType(type, GetAddressInfoList(type, AddrInfoList), true) : (uint)TAGEDIT_ERROR.TAGEDIT_INVALID_TYPE;
-				CountResult(log, ImportLog.DataKind.DataType, type.Name, result);
+				progress = false;
+				foreach (TagDataType type in pending.ToArray())
+				{
+					if (!SetBaseTypeID(type) || !SetMemberTypeID(type))
+						continue;
+					pending.Remove(type);
+					progress = true;
+					if (!ContainsDataType(type.Name) || Replace(log, ImportLog.DataKind.DataType, type.Name, "CONFLICT_TYPE_NAME_DATATYPE", ref OverWrite))
+						CountResult(log, ImportLog.DataKind.DataType, type.Name, AddTagDataType(type, GetAddressInfoList(type, AddrInfoList), true));
+				}
 			}
+			foreach (TagDataType type in pending)
+				CountResult(log, ImportLog.DataKind.DataType, type.Name, TAGEDIT_ERROR.TAGEDIT_INVALID_TYPE);
 			ImportScopeInfo(log, ScopeList, ref OverWrite);
 			ImportTagData(log, TagList, AddrInfoList, ref OverWrite);
 			return log;
@@ -736,6 +762,32 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			}
 		}
 
+		/// <summary>
+		/// Whether data of a name that exists is replaced: Confirm asks (Yes, No, Yes to all, No to
+		/// all), the other modes answer for every name. A skip is logged.
+		/// </summary>
+		private static bool Replace(ImportLog log, ImportLog.DataKind kind, string name, string conflict, ref OverWriteMode OverWrite)
+		{
+			bool replace = OverWrite == OverWriteMode.YesToAll;
+			if (OverWrite == OverWriteMode.Confirm)
+			{
+				string message = string.Format(TagDef.GetString("MSG_ERROR_REPLACE_EXISTED_DATA"), name, TagDef.GetString(conflict));
+				using (Form.TagDataConfirmForm confirm = new Form.TagDataConfirmForm(TagDef.GetString("DIALOG_TITLE_TAG_IMPORT"), message, System.Drawing.SystemIcons.Exclamation))
+				{
+					confirm.ShowDialog();
+					Form.TagDataConfirmForm.TagDataDialogResult answer = confirm.DlgResult;
+					replace = answer == Form.TagDataConfirmForm.TagDataDialogResult.Yes || answer == Form.TagDataConfirmForm.TagDataDialogResult.YesToAll;
+					if (answer == Form.TagDataConfirmForm.TagDataDialogResult.YesToAll)
+						OverWrite = OverWriteMode.YesToAll;
+					else if (answer == Form.TagDataConfirmForm.TagDataDialogResult.NoToAll)
+						OverWrite = OverWriteMode.NoToAll;
+				}
+			}
+			if (!replace)
+				log.AddLogWithResource(kind, LogList.LogKind.Information, name, "XML_INFO_SKIP_EXIST");
+			return replace;
+		}
+
 		protected void ImportScopeInfo(ImportLog log, ArrayList ScopeList, ref OverWriteMode OverWrite)
 		{
 			foreach (ScopeInfo scope in ScopeList ?? new ArrayList())
@@ -745,38 +797,13 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			}
 		}
 
-		/// <summary>Imports tags; with Confirm each existing name is asked about.</summary>
+		/// <summary>Imports tags; a name that exists is replaced as Replace decides.</summary>
 		protected void ImportTagData(ImportLog log, ArrayList TagList, ArrayList AddrInfoList, ref OverWriteMode OverWrite)
 		{
 			foreach (TagInfo tag in TagList)
 			{
-				bool exists = GetTagInfo(tag.Name) != null;
-				if (exists && OverWrite == OverWriteMode.Confirm)
-				{
-					string message = string.Format(TagDef.GetString("MSG_ERROR_REPLACE_EXISTED_DATA"), tag.Name, TagDef.GetString("CONFLICT_TYPE_NAME_TAG"));
-					using (Form.TagDataConfirmForm confirm = new Form.TagDataConfirmForm(TagDef.GetString("DIALOG_TITLE_TAG_IMPORT"), message, System.Drawing.SystemIcons.Exclamation))
-					{
-						confirm.ShowDialog();
-						switch (confirm.DlgResult)
-						{
-						case Form.TagDataConfirmForm.TagDataDialogResult.YesToAll:
-							OverWrite = OverWriteMode.YesToAll;
-							break;
-						case Form.TagDataConfirmForm.TagDataDialogResult.NoToAll:
-							OverWrite = OverWriteMode.NoToAll;
-							break;
-						case Form.TagDataConfirmForm.TagDataDialogResult.No:
-							exists = false;
-							log.AddLogWithResource(ImportLog.DataKind.TAG, LogList.LogKind.Information, tag.Name, "XML_INFO_SKIP_EXIST");
-							continue;
-						}
-					}
-				}
-				if (exists && OverWrite == OverWriteMode.NoToAll)
-				{
-					log.AddLogWithResource(ImportLog.DataKind.TAG, LogList.LogKind.Information, tag.Name, "XML_INFO_SKIP_EXIST");
+				if (GetTagInfo(tag.Name) != null && !Replace(log, ImportLog.DataKind.TAG, tag.Name, "CONFLICT_TYPE_NAME_TAG", ref OverWrite))
 					continue;
-				}
 				CountResult(log, ImportLog.DataKind.TAG, tag.Name, AddTagInfo(tag, GetAddressInfo(tag, AddrInfoList), true));
 			}
 		}
@@ -821,6 +848,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			TagFile file = NewTagFile();
 			file.Model = model;
 			file.DriverAPIs = new DriverAPIs();
+			byte[] buffer = null;
+			file.Save(ref buffer);
 			return file;
 		}
 	}

@@ -173,9 +173,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 		{
 			if (!File.Exists(path))
 				return null;
-			ImportLog readLog = new ImportLog();
-			_TagFile.ReadXml(path, readLog, out ArrayList types, out ArrayList tags, out ArrayList addresses);
-			return _TagFile.Import(types, tags, new ArrayList(), addresses, TagFile.OverWriteMode.Confirm);
+			ImportLog log = new ImportLog();
+			_TagFile.ReadXml(path, log, out ArrayList types, out ArrayList tags, out ArrayList addresses);
+			log.Merge(_TagFile.Import(types, tags, new ArrayList(), addresses, TagFile.OverWriteMode.Confirm));
+			return log;
 		}
 	}
 }
