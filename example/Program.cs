@@ -109,20 +109,15 @@ static class Program
 		manager.Load(manager.PlcCode, file);
 		TagMainInfoControl editor = manager.Helper.NewTagMainInfoControl();
 		editor.Initialize(file, file.DriverAPIs);
-		using (Form form = Dialog("Tags " + args0(model), editor, () => true))
+		using (Form form = Dialog("Tags 0x" + model.ToString("X2"), editor, () => true))
 		{
 			if (form.ShowDialog() != DialogResult.OK)
 				return 1;
 		}
 		manager.Save(manager.PlcCode, file);
 		foreach (TagInfo tag in file.Tags)
-			Console.WriteLine("{0}\t{1}\t{2}", tag.Name, tag.TypeName, editor.TagListView.ListView.Items.Count > 0 ? AddressOf(editor, tag) : "");
+			Console.WriteLine("{0}\t{1}\t{2}", tag.Name, tag.TypeName, AddressOf(editor, tag));
 		return 0;
-	}
-
-	static string args0(ushort model)
-	{
-		return "0x" + model.ToString("X2");
 	}
 
 	static string AddressOf(TagMainInfoControl editor, TagInfo tag)

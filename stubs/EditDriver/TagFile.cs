@@ -614,28 +614,21 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			return result;
 		}
 
-		/// <summary>The user types the pasted tags use, found by name, as types of this file.</summary>
+		/// <summary>The pasted types, as types of this file.</summary>
 		protected virtual bool CreateDataTypeImportList(ArrayList dataTypeList, ArrayList addrInfoList, out ArrayList dataTypeImpList, ref ArrayList addrInfoImpList)
 		{
 			dataTypeImpList = new ArrayList();
 			foreach (TagDataType type in dataTypeList)
-			{
-				TagDataType copy = NewTagDataTypeHelper();
-				CopyDataType(type, copy);
-				dataTypeImpList.Add(copy);
-			}
+				dataTypeImpList.Add(Clone(type));
 			return true;
 		}
 
+		/// <summary>The pasted tags, as tags of this file.</summary>
 		protected virtual bool CreateTagInfoImportList(ArrayList tagList, ArrayList addrInfoList, out ArrayList tagImpList, ref ArrayList addrInfoImpList)
 		{
 			tagImpList = new ArrayList();
 			foreach (TagInfo tag in tagList)
-			{
-				TagInfo copy = NewTagInfoHelper();
-				CopyTag(tag, copy);
-				tagImpList.Add(copy);
-			}
+				tagImpList.Add(Clone(tag));
 			return true;
 		}
 		#endregion
