@@ -107,7 +107,7 @@ static class Program
 		TagManager manager = property.TagManager;
 		TagFile file = manager.Helper.CreateTagFile(model);
 		manager.Load(manager.PlcCode, file);
-		TagMainInfoControl editor = manager.Helper.NewTagMainInfoControl();
+		TagMainInfoControl editor = manager.Helper.CreateTagMainInfoControl();
 		editor.Initialize(file, file.DriverAPIs);
 		using (Form form = Dialog("Tags 0x" + model.ToString("X2"), editor, () => true))
 		{

@@ -20,7 +20,7 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		public TagEditorTests()
 		{
 			_File = _Helper.CreateTagFile(0x12);
-			_Editor = _Helper.NewTagMainInfoControl();
+			_Editor = _Helper.CreateTagMainInfoControl();
 			_Editor.Initialize(_File, _File.DriverAPIs);
 			_Window.Controls.Add(_Editor);
 			_Window.Show();
@@ -87,6 +87,17 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			Assert.Null(Edit(() => Click("_AddButton"), "Label", "STRING", "DB", "2", "0", "20"));
 			Assert.Equal(new[] { "Run BOOL DB1.DBX0.1", "Speed INT MW10", "Label STRING_20 DB2.DBB0" }, Rows());
 			Assert.Equal(new[] { "STRING_20" }, _Editor.UserDataTypeList.Cast<string>());
+
+			// The filter panel lists the string types; checking one shows only its tags.
+			Dialogs.Answer(() => Click("_FilterButton"), form =>
+			{
+				TreeView types = Panel.Get<TreeView>(form, "_FilterDataTypeView");
+				Assert.Equal("STRING", types.Nodes[0].Text);
+				types.Nodes[0].Nodes[0].Checked = true;
+				Panel.Click(form, "OKButton");
+			});
+			Assert.Equal(new[] { "Label STRING_20 DB2.DBB0" }, Rows());
+			Panel.Get<CheckBox>(_Editor, "_FilterUsage").Checked = false;
 
 			Select("Speed");
 			Assert.Null(Edit(() => Click("_EditButton"), null, null, "MW", "", "12"));

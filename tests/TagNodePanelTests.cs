@@ -53,6 +53,13 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			Assert.Equal("S7-200", Panel.Get<ComboBox>(panel, "cbPLCType").Text);
 			Assert.True(Panel.Get<RadioButton>(panel, "rdGerman").Checked);
 			Assert.Contains("Tag data: TagData2", (string)_Property.GetPropertySummary(1, "[node,summary]"));
+
+			// The host reports the addresses its screens use; the selector keeps them.
+			MachineLAN_TAGControl node = (MachineLAN_TAGControl)panel;
+			Assert.True(node.NeedObtainAddressName());
+			Assert.Equal(1u, node.NotifyUsingAddressName("PLC1", new[] { new AddressInformation("Start", "M10.0") }));
+			Assert.Equal("PLC1", Selector(panel).UsingTagInfo.PlcName);
+			Assert.True(Selector(panel).UsingTagInfo.IsUsing("Start"));
 		}
 
 		[Fact]

@@ -132,6 +132,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		protected Button _UpdateButton = new Button { Name = "_UpdateButton", Text = "Update" };
 		protected Button _ImportButton = new Button { Name = "_ImportButton", Text = "Import" };
 		protected Button _ExportButton = new Button { Name = "_ExportButton", Text = "Export" };
+		protected Button _FilterButton = new Button { Name = "_FilterButton", Text = "Filter...", Left = 246, Top = 4, Width = 78 };
+		/// <summary>The type names the filter shows; empty shows every tag.</summary>
+		private ArrayList _FilterTypes = new ArrayList();
 		protected TagListViewControl _TagListView;
 		protected TagFile _TagFile;
 		protected IDriverAPIs _DrvAPIs;
@@ -141,11 +144,15 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
 		public bool ViewMode { get; set; }
 
+		/// <summary>Makes the driver's filter panel; the tag-data helper sets it.</summary>
+		public Func<FilterOptionControl> NewFilterOptionControl;
+
 		public TagMainInfoControl()
 		{
 			Size = new Size(520, 360);
 			_TagDataNamePanel.Controls.Add(_FilterUsage);
 			_TagDataNamePanel.Controls.Add(_FilterDataType);
+			_TagDataNamePanel.Controls.Add(_FilterButton);
 			Button[] buttons = { _AddButton, _EditButton, _DeleteButton, _UpdateButton, _ImportButton, _ExportButton };
 			for (int i = 0; i < buttons.Length; i++)
 			{
@@ -162,7 +169,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_ImportButton.Click += (s, e) => ImportTags();
 			_ExportButton.Click += (s, e) => ExportTags();
 			_FilterUsage.CheckedChanged += (s, e) => _TagListView?.UpdateTagView();
-			_FilterDataType.SelectedIndexChanged += (s, e) => _TagListView?.UpdateTagView();
+			_FilterDataType.SelectedIndexChanged += (s, e) => SetFilter(new ArrayList { _FilterDataType.Text });
+			_FilterButton.Click += (s, e) => ShowFilterOptions();
 		}
 
 		public TagFile TagFile => _TagFile;
@@ -248,9 +256,35 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
 			public bool IsVisible(TagInfo tag)
 			{
-				return !_Owner._FilterUsage.Checked || _Owner._FilterDataType.Text.Length == 0
-					|| tag.TypeName.Replace("#", "") == _Owner._FilterDataType.Text;
+				return !_Owner._FilterUsage.Checked || _Owner._FilterTypes.Count == 0 || _Owner._FilterTypes.Contains(tag.TypeName.Replace("#", ""));
 			}
+		}
+
+		private void SetFilter(ArrayList typeNames)
+		{
+			_FilterTypes = typeNames;
+			_TagListView?.UpdateTagView();
+		}
+
+		/// <summary>Shows the driver's filter panel; OK filters the list by the types checked there.</summary>
+		public bool ShowFilterOptions()
+		{
+			FilterOptionControl options = NewFilterOptionControl?.Invoke();
+			if (options == null)
+				return false;
+			options.Initialize(_TagFile);
+			using (System.Windows.Forms.Form form = new System.Windows.Forms.Form { Text = "Filter", ClientSize = new Size(Math.Max(options.Width, 200), options.Height + 40) })
+			{
+				Button ok = new Button { Text = "OK", Name = "OKButton", DialogResult = DialogResult.OK, Left = form.ClientSize.Width - 90, Top = options.Height + 8, Width = 80 };
+				form.Controls.Add(options);
+				form.Controls.Add(ok);
+				form.AcceptButton = ok;
+				if (form.ShowDialog(FindForm()) != DialogResult.OK)
+					return false;
+			}
+			_FilterUsage.Checked = true;
+			SetFilter(options.CheckedTypeNames);
+			return true;
 		}
 
 		private class ColumnComparer : ITreeListViewItemComparer
@@ -497,6 +531,24 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
 		public TreeView DataTypeView => _FilterDataTypeView;
 
+		/// <summary>The names of the checked types.</summary>
+		public ArrayList CheckedTypeNames
+		{
+			get
+			{
+				ArrayList names = new ArrayList();
+				foreach (TreeNode kind in _FilterDataTypeView.Nodes)
+				{
+					foreach (TreeNode node in kind.Nodes)
+					{
+						if (node.Checked)
+							names.Add(node.Text);
+					}
+				}
+				return names;
+			}
+		}
+
 		/// <summary>Lists the tag file's user types under their kind, as the driver sorts them in.</summary>
 		public void Initialize(TagFile tagFile)
 		{
@@ -547,6 +599,9 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		public ushort InitModel { get; set; }
 		public ushort NewModel { get; set; }
 		public bool ViewMode { get; set; }
+
+		/// <summary>Makes the driver's filter panel; the tag-data helper sets it.</summary>
+		public Func<FilterOptionControl> NewFilterOptionControl;
 		public bool SkipChageStatusInfoInitializeForDefaultButton { get; set; }
 		public string TagDataTitleName { get; set; } = "Tag data";
 
@@ -667,7 +722,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			file.Save(ref before);
 			using (System.Windows.Forms.Form form = new System.Windows.Forms.Form { Text = _TagDataList.Text, ClientSize = new Size(560, 420) })
 			{
-				TagMainInfoControl editor = _Helper.NewTagMainInfoControl();
+				TagMainInfoControl editor = _Helper.CreateTagMainInfoControl();
 				editor.Dock = DockStyle.Fill;
 				editor.Initialize(file, file.DriverAPIs);
 				Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };

@@ -835,6 +835,14 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			return new FilterOptionControl();
 		}
 
+		/// <summary>The driver's tag editor, with its filter panel.</summary>
+		public TagMainInfoControl CreateTagMainInfoControl()
+		{
+			TagMainInfoControl editor = NewTagMainInfoControl();
+			editor.NewFilterOptionControl = NewFilterOptionControl;
+			return editor;
+		}
+
 		/// <summary>A new tag file of the model, with the host's address conversion.</summary>
 		public TagFile CreateTagFile(ushort model)
 		{
