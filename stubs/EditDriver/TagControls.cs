@@ -173,8 +173,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_FilterButton.Click += (s, e) => ShowFilterOptions();
 		}
 
-		public TagFile TagFile => _TagFile;
-
 		/// <summary>Shows a tag file for editing.</summary>
 		public void Initialize(TagFile tagFile, IDriverAPIs DrvAPIs)
 		{
@@ -438,12 +436,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 				_DataTypeList.SelectedIndex = 0;
 		}
 
-		public string TagName
-		{
-			get { return _TagNameTxt.Text; }
-			set { _TagNameTxt.Text = value; }
-		}
-
 		public ComboBox DataTypeList => _DataTypeList;
 
 		/// <summary>Checks the fields and adds the tag (replacing the edited one); 0 on success.</summary>
@@ -529,8 +521,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			}
 		}
 
-		public TreeView DataTypeView => _FilterDataTypeView;
-
 		/// <summary>The names of the checked types.</summary>
 		public ArrayList CheckedTypeNames
 		{
@@ -599,9 +589,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		public ushort InitModel { get; set; }
 		public ushort NewModel { get; set; }
 		public bool ViewMode { get; set; }
-
-		/// <summary>Makes the driver's filter panel; the tag-data helper sets it.</summary>
-		public Func<FilterOptionControl> NewFilterOptionControl;
 		public bool SkipChageStatusInfoInitializeForDefaultButton { get; set; }
 		public string TagDataTitleName { get; set; } = "Tag data";
 
@@ -851,8 +838,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
 				tvTags.Nodes.Add(new TreeNode(text) { Tag = tag });
 			}
 		}
-
-		public TreeView TagTree => tvTags;
 
 		/// <summary>Loads the model's tag set and selects the stored tag; saving stores the chosen tag's name.</summary>
 		public override uint DoDataExchange(bool bSave)
