@@ -383,11 +383,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			return new StructureInfo(IsUseUnicodeString);
 		}
 
-		public TagDataType NewTagDataType()
-		{
-			return NewTagDataTypeHelper();
-		}
-
 		protected virtual TagDataType NewTagDataTypeHelper()
 		{
 			return new TagDataType(IsUseUnicodeString);
@@ -401,11 +396,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 		public bool IsSupportBasicType(string typename)
 		{
 			return IsSupportBasicDataType(typename);
-		}
-
-		public bool IsSupportUserDefinedType(string typename)
-		{
-			return IsSupportUserDefinedBasementDataType(typename);
 		}
 
 		protected virtual bool IsSupportBasicDataType(string typename)
