@@ -56,8 +56,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Form
 			// ImportViaTagImportDlg finds types by binary search, so they are sorted by name first.
 			dataTypeList.Sort(new DataTypeNameComparer());
 			S7TagFile.ImportViaTagImportDlg(S7_TagFile.ImportKind.Calculate, this, dataTypeList, tagList, new ArrayList(), addrInfoList, TagFile.OverWriteMode.Confirm);
-			ImportLog importLog = S7TagFile.ImportViaTagImportDlg(S7_TagFile.ImportKind.Import, this, dataTypeList, tagList, new ArrayList(), addrInfoList, TagFile.OverWriteMode.Confirm);
-			return new S7_ProjectImportLog(log, importLog);
+			log.Merge(S7TagFile.ImportViaTagImportDlg(S7_TagFile.ImportKind.Import, this, dataTypeList, tagList, new ArrayList(), addrInfoList, TagFile.OverWriteMode.Confirm));
+			return log;
 		}
 
 		private class DataTypeNameComparer : IComparer
@@ -65,24 +65,6 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Form
 			public int Compare(object x, object y)
 			{
 				return string.Compare(((TagDataType)x).Name, ((TagDataType)y).Name);
-			}
-		}
-
-		/// <summary>The analysis log followed by the import log.</summary>
-		private class S7_ProjectImportLog : S7_ImportLog
-		{
-			private ImportLog _Analysis;
-			private ImportLog _Import;
-
-			public S7_ProjectImportLog(ImportLog analysis, ImportLog import)
-			{
-				_Analysis = analysis;
-				_Import = import;
-			}
-
-			public override string ToString()
-			{
-				return _Analysis.ToString() + _Import.ToString();
 			}
 		}
 	}
