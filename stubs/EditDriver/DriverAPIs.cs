@@ -36,8 +36,6 @@ namespace BradeVel.BaseClasses.EditDriver
 			set { _Store[Key] = value; }
 		}
 
-		public ICollection Keys => _Store.Keys;
-
 		/// <summary>Reads "key=value" lines into the store.</summary>
 		public void Load(string path)
 		{

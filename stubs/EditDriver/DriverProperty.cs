@@ -116,13 +116,6 @@ namespace BradeVel.BaseClasses.EditDriver
 			Directory.CreateDirectory(Folder);
 			File.WriteAllBytes(GetFileName(PlcCode, file.Model), buffer);
 		}
-
-		public void Remove(uint PlcCode, ushort Model)
-		{
-			string path = GetFileName(PlcCode, Model);
-			if (path != null && File.Exists(path))
-				File.Delete(path);
-		}
 	}
 
 	/// <summary>What the host reports of an address a screen uses.</summary>
