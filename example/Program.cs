@@ -26,8 +26,9 @@ static class Program
 			Console.WriteLine(property.GetPropertyName(DriverID));
 			Console.WriteLine(property.GetPropertyMakerName(DriverID));
 			return 0;
-		case "summary" when args.Length == 3:
+		case "summary" when args.Length >= 3:
 			api.Load(args[2]);
+			SetTagManager(property, args.Length > 3 ? args[3] : null);
 			Console.Write(property.GetPropertySummary(DriverID, args[1] == "lan" ? "[lan,summary]" : "[node,summary]"));
 			return 0;
 		case "panel" when args.Length >= 3:
@@ -44,7 +45,7 @@ static class Program
 
 	static int Usage()
 	{
-		Console.Error.WriteLine("usage: Example name | panel GROUP SETTINGS [TAGDIR] | summary node|lan SETTINGS | tags TAGDIR MODEL");
+		Console.Error.WriteLine("usage: Example name | panel GROUP SETTINGS [TAGDIR] | summary node|lan SETTINGS [TAGDIR] | tags TAGDIR MODEL");
 		return 2;
 	}
 

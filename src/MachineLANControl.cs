@@ -929,6 +929,10 @@ namespace BradeVel.Drivers.SIES7TCP
         /// <param name="e"></param>
         private void cbConnectionType_SelectedIndexChanged(object sender, System.EventArgs e)
         {
+            // Only S7-300/400 (series index 0) has a connection type; the other series keep the
+            // fields their own handler laid out.
+            if (cbPLCType.SelectedIndex > 0)
+                return;
             if (cbConnectionType.SelectedIndex == 0)
             {
                 lbDestFetchPortNo.Visible = true;
@@ -954,8 +958,6 @@ namespace BradeVel.Drivers.SIES7TCP
                 udDestWritePort.Visible = false;
                 //2008.10.17    Start
                 bool boolrack = true;
-                // Series index 1 and 3 hide the rack and slot spins but still show and enable
-                // them, so the labels stay visible without their spins.
                 if (cbPLCType.SelectedIndex == 1 || cbPLCType.SelectedIndex == 3)// if S7-200 or LOGO
                     boolrack = false;
                 //2008.10.17    End

@@ -149,6 +149,9 @@ namespace BradeVel.Drivers.SIES7TCP
                 // not match. The model and tag file are left unwritten.
                 return uint.MaxValue;
             }
+            // A loaded direct connection locks tag data as choosing it does.
+            if (!bSave)
+                cbConnectionType_SelectedIndexChanged(this, EventArgs.Empty);
             return 0;
         }
 
@@ -441,6 +444,7 @@ namespace BradeVel.Drivers.SIES7TCP
             // cbConnectionType
             // 
             this.cbConnectionType.SelectedIndexChanged += new System.EventHandler(this.cbConnectionType_SelectedIndexChanged);
+            this.cbPLCType.SelectedIndexChanged += new System.EventHandler(this.cbConnectionType_SelectedIndexChanged);
             // 
             // _SelectTagControl
             // 
@@ -501,9 +505,9 @@ namespace BradeVel.Drivers.SIES7TCP
 
         private void cbConnectionType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Index 0 is a direct connection. Tag data is switched off and the selector is locked.
-            // Going back to index 1 only unlocks it and leaves UseTag off.
-            if (cbConnectionType.SelectedIndex == 0)
+            // S7-300/400 with connection index 0 is a direct connection. Tag data is switched off
+            // and the selector is locked. Any other model only unlocks it and leaves UseTag off.
+            if (cbPLCType.SelectedIndex == 0 && cbConnectionType.SelectedIndex == 0)
             {
                 // 直接接続選択した場合、TagData情報を初期化する
                 _SelectTagControl.UseTag = false;

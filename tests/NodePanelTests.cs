@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
 using Xunit;
@@ -47,6 +48,28 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			Assert.Equal(0, Panel.Get<ComboBox>(panel, "cbPLCType").SelectedIndex);
 			Assert.Equal(0, Panel.Get<ComboBox>(panel, "cbConnectionType").SelectedIndex);
 			Assert.Equal(2000, Panel.Get<NumericUpDown>(panel, "udDestFetchPort").Value);
+		}
+
+		private static string Fields(Control panel)
+		{
+			return string.Join(" ", new[] { "lbRackNo", "udRackNo", "udSlotNo", "lbConnectionNo", "udConnectionNo" }
+				.Select(name => Panel.Get<Control>(panel, name)).Select(field => !field.Visible ? "hidden" : field.Enabled ? "on" : "locked"));
+		}
+
+		[Fact]
+		public void SavedSeriesReopensWithTheFieldsItWasChosenWith()
+		{
+			DriverProperty property = new DriverProperty();
+			property.DriverAPIs(1)["[node],model"] = "2";
+			for (int series = 1; series <= 4; series++)
+			{
+				DriverControl panel = Panel.Open(property, "guimachinelan");
+				Panel.Get<ComboBox>(panel, "cbPLCType").SelectedIndex = series;
+				string chosen = Fields(panel);
+				panel.DoDataExchange(true);
+				Assert.Equal(chosen, Fields(Panel.Open(property, "guimachinelan")));
+				Assert.Equal(series == 2, ((string)property.GetPropertySummary(1, "[node,summary]")).Contains("Rack No."));
+			}
 		}
 
 		[Fact]

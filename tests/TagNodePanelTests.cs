@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
+using BradeVel.Drivers.SIES7TCP.TagData.Controls.VirtualMode;
 using Xunit;
 
 namespace BradeVel.Drivers.SIES7TCP.Tests
@@ -100,7 +101,7 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		}
 
 		[Fact]
-		public void DirectConnectionSwitchesTagDataOff()
+		public void TagDataIsLockedWhileTheModelIsADirectConnection()
 		{
 			_Api["[node],model"] = "002";
 			DriverControl panel = Panel.Open(_Property, "guimachinelan");
@@ -109,8 +110,34 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			Panel.Get<ComboBox>(panel, "cbConnectionType").SelectedIndex = 0;
 			Assert.False(selector.UseTag);
 			Assert.False(selector.Enabled);
+			// S7-200 takes tag data whatever the hidden connection type holds.
+			Panel.Get<ComboBox>(panel, "cbPLCType").SelectedIndex = 1;
+			Assert.True(selector.Enabled);
+			Panel.Get<ComboBox>(panel, "cbPLCType").SelectedIndex = 0;
 			panel.DoDataExchange(true);
 			Assert.Equal("000", _Api["[node],model"]);
+			Assert.False(Selector(Panel.Open(_Property, "guimachinelan")).Enabled);
+			Panel.Click(panel, "bnDefault");
+			Assert.False(selector.Enabled);
+		}
+
+		[Fact]
+		public void TagSetIsFoundInEitherLanguage()
+		{
+			_Api["[node],model"] = "005";
+			DriverControl panel = Panel.Open(_Property, "guimachinelan");
+			Selector(panel).UseTag = true;
+			Selector(panel).NewTagData();
+			panel.DoDataExchange(true);
+
+			panel = Panel.Open(_Property, "guimachinelan");
+			Panel.Get<RadioButton>(panel, "rdEnglish").Checked = true;
+			Assert.Equal(0u, panel.DoDataExchange(true));
+			Assert.Equal("020", _Api["[node],model"]);
+			Assert.Equal(0x15, Selector(Panel.Open(_Property, "guimachinelan")).GetSelectedTagModel());
+			Assert.Contains("Tag data: TagData1", (string)_Property.GetPropertySummary(1, "[node,summary]"));
+			_Api["dev,model"] = "20";
+			Assert.NotNull(((S7_TagAddressControl)Panel.Open(_Property, "guibitdevice")).TagFileObj);
 		}
 
 		[Fact]

@@ -81,7 +81,7 @@ namespace BradeVel.BaseClasses.EditDriver
 			NumericUpDown spin = control as NumericUpDown;
 			if (bSave)
 			{
-				m_api[Key] = spin != null ? spin.Value.ToString() : control.Text;
+				m_api[Key] = spin != null ? ShownValue(spin).ToString() : control.Text;
 				return;
 			}
 			string value = LoadValue(Key);
@@ -94,6 +94,12 @@ namespace BradeVel.BaseClasses.EditDriver
 			}
 			if (m_IsSummary && control.Visible)
 				AddSummary(Key, spin != null ? spin.Value.ToString() : control.Text);
+		}
+
+		/// <summary>What a spin shows, kept within its range as the spin keeps it; Mono's spin may not have taken a typed number into Value yet.</summary>
+		private static decimal ShownValue(NumericUpDown spin)
+		{
+			return decimal.TryParse(spin.Text, out decimal shown) ? Math.Max(spin.Minimum, Math.Min(spin.Maximum, shown)) : spin.Value;
 		}
 
 		/// <summary>Exchanges a list's selection with a key; Values holds the stored value of each entry.</summary>

@@ -23,12 +23,6 @@ namespace BradeVel.BaseClasses.EditDriver
 
 		public TagManager TagManager { get; set; } = new TagManager(null);
 
-		/// <summary>The host hands each driver ID its property store.</summary>
-		public void SetDriverAPIs(uint DriverID, DriverAPIs api)
-		{
-			_Apis[DriverID] = api;
-		}
-
 		public DriverAPIs DriverAPIs(uint DriverID)
 		{
 			if (!(_Apis[DriverID] is DriverAPIs api))
@@ -78,9 +72,14 @@ namespace BradeVel.BaseClasses.EditDriver
 			return (Model & 0xFFF0) != 0;
 		}
 
+		/// <summary>A tag set is known by its model less the language bit: the file of either language.</summary>
 		public string GetFileName(uint PlcCode, ushort Model)
 		{
-			return Folder == null ? null : Path.Combine(Folder, string.Format("{0}_{1:X4}.tag", PlcCode, Model));
+			if (Folder == null)
+				return null;
+			string path = Path.Combine(Folder, string.Format("{0}_{1:X4}.tag", PlcCode, Model));
+			string other = Path.Combine(Folder, string.Format("{0}_{1:X4}.tag", PlcCode, Model ^ 1));
+			return File.Exists(path) || !File.Exists(other) ? path : other;
 		}
 
 		/// <summary>The models of this PLC's tag sets, in file order.</summary>

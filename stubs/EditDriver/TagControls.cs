@@ -661,11 +661,12 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_TagDataList.Items.Add(string.Format("TagData{0}", file.Model >> 4));
 		}
 
+		/// <summary>The tag set of a model in either language (bit 0).</summary>
 		private int IndexOfModel(ushort model)
 		{
 			for (int i = 0; i < _Files.Count; i++)
 			{
-				if (((TagFile)_Files[i]).Model == model)
+				if ((((TagFile)_Files[i]).Model | 1) == (model | 1))
 					return i;
 			}
 			return -1;
@@ -851,7 +852,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control.VirtualMode
 			}
 			Model = Convert.ToUInt16(m_api["dev,model"]);
 			TagFileObj = null;
-			if (TagManager.Helper != null && Array.IndexOf(TagManager.GetModels(TagManager.PlcCode), Model) >= 0)
+			if (TagManager.Helper != null && File.Exists(TagManager.GetFileName(TagManager.PlcCode, Model)))
 			{
 				TagFileObj = TagManager.Helper.CreateTagFile(Model);
 				TagManager.Load(TagManager.PlcCode, TagFileObj);
