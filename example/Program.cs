@@ -117,17 +117,7 @@ static class Program
 		}
 		manager.Save(manager.PlcCode, file);
 		foreach (TagInfo tag in file.Tags)
-			Console.WriteLine("{0}\t{1}\t{2}", tag.Name, tag.TypeName, AddressOf(editor, tag));
+			Console.WriteLine("{0}\t{1}\t{2}", tag.Name, tag.TypeName, editor.TagListView.AddressText(tag));
 		return 0;
-	}
-
-	static string AddressOf(TagMainInfoControl editor, TagInfo tag)
-	{
-		foreach (ListViewItem item in editor.TagListView.ListView.Items)
-		{
-			if (item.Tag == tag)
-				return item.SubItems[2].Text;
-		}
-		return "";
 	}
 }

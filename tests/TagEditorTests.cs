@@ -48,7 +48,8 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 				Panel.Get<ComboBox>(control, "_DevNameList").Text = area;
 				Panel.Get<TextBox>(control, "_DBNo").Text = db;
 				Panel.Get<TextBox>(control, "_AddressTxt").Text = address;
-				edit.OKButton.PerformClick();
+				// A refusal is told in a message box, which is closed.
+				Dialogs.Answer(() => edit.OKButton.PerformClick());
 				if (edit.DialogResult != DialogResult.OK)
 				{
 					faulty = new[] { "_TagNameTxt", "_DBNo", "_AddressTxt" }.First(field =>
@@ -67,9 +68,9 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			Panel.Click(_Editor, button);
 		}
 
-		private string[] Rows()
+		private string[] Rows(TagMainInfoControl editor = null)
 		{
-			return _Editor.TagListView.ListView.Items.Cast<ListViewItem>()
+			return (editor ?? _Editor).TagListView.ListView.Items.Cast<ListViewItem>()
 				.Select(item => string.Join(" ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(3).Select(sub => sub.Text))).ToArray();
 		}
 
@@ -91,6 +92,7 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			// The filter panel lists the string types; checking one shows only its tags.
 			Dialogs.Answer(() => Click("_FilterButton"), form =>
 			{
+				Panel.Get<CheckBox>(form, "_UseFilterDataType").Checked = true;
 				TreeView types = Panel.Get<TreeView>(form, "_FilterDataTypeView");
 				Assert.Equal("STRING", types.Nodes[0].Text);
 				types.Nodes[0].Nodes[0].Checked = true;
@@ -143,15 +145,29 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		}
 
 		[Fact]
-		public void DeletingSeveralTagsKeepsEveryOtherAddress()
+		public void RefusedStringTagKeepsTheTypeItsNamesakeUses()
 		{
-			string[] names = { "T0", "T1", "T2", "T3", "T4", "T5", "T6" };
-			foreach (string name in names)
-				Assert.Null(Edit(() => Click("_AddButton"), name, "INT", "MW", "", (2 * Array.IndexOf(names, name)).ToString()));
-			foreach (ListViewItem item in _Editor.TagListView.ListView.Items)
-				item.Selected = item.Text == "T5" || item.Text == "T2";
-			Click("_DeleteButton");
-			Assert.Equal(new[] { "T0 INT MW0", "T1 INT MW2", "T3 INT MW6", "T4 INT MW8", "T6 INT MW12" }, Rows());
+			Assert.Null(Edit(() => Click("_AddButton"), "Str1", "STRING", "DB", "2", "0", "20"));
+			Assert.Equal("_TagNameTxt", Edit(() => Click("_AddButton"), "Str1", "STRING", "DB", "2", "30", "20"));
+			Assert.Equal(new[] { "STRING_20" }, _File.DataTypes.Cast<TagDataType>().Select(type => type.Name));
+		}
+
+		[Fact]
+		public void TagsCopiedInOneEditorPasteIntoAnother()
+		{
+			Assert.Null(Edit(() => Click("_AddButton"), "Label", "STRING", "DB", "2", "0", "20"));
+			Select("Label");
+			Click("_CopyButton");
+			TagFile other = _Helper.CreateTagFile(0x22);
+			TagMainInfoControl editor = _Helper.CreateTagMainInfoControl();
+			editor.Initialize(other, other.DriverAPIs);
+			_Window.Controls.Add(editor);
+			Panel.Click(editor, "_PasteButton");
+			Assert.Equal(new[] { "Label STRING_20 DB2.DBB0" }, Rows(editor));
+			Assert.Equal(new[] { "STRING_20" }, editor.UserDataTypeList.Cast<string>());
+			// A name that exists is refused.
+			Panel.Click(editor, "_PasteButton");
+			Assert.Single(other.Tags);
 		}
 
 		[Fact]

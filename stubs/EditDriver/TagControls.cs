@@ -132,6 +132,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		protected Button _UpdateButton = new Button { Name = "_UpdateButton", Text = "Update" };
 		protected Button _ImportButton = new Button { Name = "_ImportButton", Text = "Import" };
 		protected Button _ExportButton = new Button { Name = "_ExportButton", Text = "Export" };
+		private readonly Button _CopyButton = new Button { Name = "_CopyButton", Text = "Copy" };
+		private readonly Button _PasteButton = new Button { Name = "_PasteButton", Text = "Paste" };
+		/// <summary>Tags copied in any tag editor, with their types and addresses, for as long as the program runs.</summary>
+		private static byte[] _Clipboard;
 		protected Button _FilterButton = new Button { Name = "_FilterButton", Text = "Filter...", Left = 246, Top = 4, Width = 78 };
 		/// <summary>The type names the filter shows; empty shows every tag.</summary>
 		private ArrayList _FilterTypes = new ArrayList();
@@ -153,10 +157,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_TagDataNamePanel.Controls.Add(_FilterUsage);
 			_TagDataNamePanel.Controls.Add(_FilterDataType);
 			_TagDataNamePanel.Controls.Add(_FilterButton);
-			Button[] buttons = { _AddButton, _EditButton, _DeleteButton, _UpdateButton, _ImportButton, _ExportButton };
+			Button[] buttons = { _AddButton, _EditButton, _DeleteButton, _CopyButton, _PasteButton, _UpdateButton, _ImportButton, _ExportButton };
 			for (int i = 0; i < buttons.Length; i++)
 			{
-				buttons[i].SetBounds(8 + 84 * i, 6, 78, 24);
+				buttons[i].SetBounds(8 + 63 * i, 6, 58, 24);
 				_ButtonSetPanel.Controls.Add(buttons[i]);
 			}
 			Controls.Add(_MainListGroup);
@@ -168,6 +172,12 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_UpdateButton.Click += (s, e) => UpdateTagList();
 			_ImportButton.Click += (s, e) => ImportTags();
 			_ExportButton.Click += (s, e) => ExportTags();
+			_CopyButton.Click += (s, e) =>
+			{
+				_Clipboard = _TagFile.Copy(_TagListView.SelectedTags);
+				UpdateButtonEnabled();
+			};
+			_PasteButton.Click += (s, e) => PasteTags();
 			_FilterUsage.CheckedChanged += (s, e) => _TagListView?.UpdateTagView();
 			_FilterDataType.SelectedIndexChanged += (s, e) => SetFilter(new ArrayList { _FilterDataType.Text });
 			_FilterButton.Click += (s, e) => ShowFilterOptions();
@@ -210,6 +220,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			_AddButton.Enabled = !ViewMode;
 			_EditButton.Enabled = !ViewMode && selected;
 			_DeleteButton.Enabled = !ViewMode && selected;
+			_CopyButton.Enabled = selected;
+			_PasteButton.Enabled = !ViewMode && _Clipboard != null;
 			_UpdateButton.Enabled = !ViewMode;
 			_ImportButton.Enabled = !ViewMode;
 		}
@@ -271,6 +283,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 			if (options == null)
 				return false;
 			options.Initialize(_TagFile);
+			foreach (System.Windows.Forms.Control control in options.Controls)
+				options.Size = new Size(Math.Max(options.Width, control.Right + 8), Math.Max(options.Height, control.Bottom + 8));
 			using (System.Windows.Forms.Form form = new System.Windows.Forms.Form { Text = "Filter", ClientSize = new Size(Math.Max(options.Width, 200), options.Height + 40) })
 			{
 				Button ok = new Button { Text = "OK", Name = "OKButton", DialogResult = DialogResult.OK, Left = form.ClientSize.Width - 90, Top = options.Height + 8, Width = 80 };
@@ -280,7 +294,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 				if (form.ShowDialog(FindForm()) != DialogResult.OK)
 					return false;
 			}
-			_FilterUsage.Checked = true;
+			_FilterUsage.Checked = options.FilterByDataType;
 			SetFilter(options.CheckedTypeNames);
 			return true;
 		}
@@ -336,6 +350,14 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 		{
 			_TagListView.RemoveTagInfo(tagInfo);
 			return _TagFile.RemoveTagInfo(tagInfo.HashKey);
+		}
+
+		/// <summary>Pastes the copied tags; names that exist are refused.</summary>
+		private void PasteTags()
+		{
+			_TagFile.Paste(_Clipboard, false);
+			UpdateDataTypeList();
+			UpdateTagList();
 		}
 
 		public bool ImportTags()
@@ -457,7 +479,13 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 				return result;
 			if (!SetAdditionalInfo(tag))
 				return TAGEDIT_ERROR.TAGEDIT_INVALID_TYPE;
-			return AddTag(tag, addressInfo);
+			result = AddTag(tag, addressInfo);
+			if (result == TAGEDIT_ERROR.TAGEDIT_EXIST || result == TAGEDIT_ERROR.TAGEDIT_INVALID_NAME)
+			{
+				_TagNameTxt.SelectAll();
+				_TagNameTxt.Focus();
+			}
+			return result;
 		}
 
 		protected virtual uint IsValidateAdditionalItem(TagInfo tagInfo, object addressInfo) { return 0; }
@@ -520,6 +548,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 					node.Checked = check;
 			}
 		}
+
+		public bool FilterByDataType => _UseFilterDataType.Checked;
 
 		/// <summary>The names of the checked types.</summary>
 		public ArrayList CheckedTypeNames

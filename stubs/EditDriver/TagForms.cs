@@ -95,10 +95,38 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			OKButton.Click += (s, e) =>
 			{
-				if (_EditTagControl.Apply() == 0)
+				uint result = _EditTagControl.Apply();
+				if (result == 0)
 					DialogResult = DialogResult.OK;
+				else
+				{
+					// The field the checks selected gets the focus back after the message.
+					System.Windows.Forms.Control field = _EditTagControl.ActiveControl;
+					MessageBox.Show(this, RefusalText(result), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					field?.Focus();
+				}
 			};
 			CancelButton = _CancelButton;
+		}
+
+		/// <summary>What the driver's checks refused, in a few words.</summary>
+		private static string RefusalText(uint result)
+		{
+			switch (result)
+			{
+			case TAGEDIT_ERROR.TAGEDIT_INVALID_NAME:
+				return "The name is not valid.";
+			case TAGEDIT_ERROR.TAGEDIT_EXIST:
+				return "A tag of this name exists.";
+			case TAGEDIT_ERROR.TAGEDIT_INVALID_TYPE:
+				return "The data type is not valid.";
+			case TAGEDIT_ERROR.TAGEDIT_INVALID_SIZE:
+				return "The size is not valid.";
+			case TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS:
+				return "The address is not valid or out of range.";
+			default:
+				return "The tag was refused (" + result + ").";
+			}
 		}
 
 		public EditTagControl EditControl => _EditTagControl;

@@ -458,9 +458,9 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
                     S7TagFile.RemoveTagDataTypeIncludingFollowers(this._OldTagInfo.TypeName);
                 }
             }
-            // If adding failed, the string type created for this tag is removed again so it does
-            // not linger unused.
-            if( ret != 0 )
+            // If adding failed, the string type is removed again so it does not linger unused; a
+            // type that a tag or type still uses stays.
+            if( ret != 0 && !this._TagFile.IsUsingDataType( tagInfo.TypeName ) )
             {
                 this._TagFile.RemoveDataType( tagInfo.TypeName );
             }
