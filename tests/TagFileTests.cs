@@ -139,6 +139,20 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		}
 
 		[Fact]
+		public void ImportSkipsAreasTheSeriesLacks()
+		{
+			S7_TagFile s200 = TagSet.New(0x14);
+			TagSet.AddTag(s200, "Bit", "BOOL", "V0.1");
+			TagSet.AddTag(s200, "Word", "INT", "VW10");
+			TagSet.AddTag(s200, "Marker", "INT", "MW4");
+			Export(s200);
+			S7_TagFile file = TagSet.New(0x22);
+			string log = Import(file);
+			Assert.Equal(new[] { "Marker INT MW4" }, TagSet.Rows(file));
+			Assert.Contains("TAG: 1 succeeded, 2 failed", log);
+		}
+
+		[Fact]
 		public void SizeCheckChangesNothing()
 		{
 			Export(TagSet.Sample());

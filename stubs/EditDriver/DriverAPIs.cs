@@ -84,6 +84,22 @@ namespace BradeVel.BaseClasses.EditDriver
 		private static readonly int[] CommonAreas = { 0x82, 1, 0x60, 4, 5, 6 };
 		private static readonly string SizeLetters = " XBWD";
 
+		/// <summary>
+		/// The areas of each series ((Model &amp; 0x0F) &gt;&gt; 1) besides I, Q and M, as the driver's series
+		/// list them: S7-300/400 (both), S7-200, S7-1200, LOGO!, S7-200 SMART; others as S7-300/400.
+		/// </summary>
+		private static readonly int[][] SeriesAreas =
+		{
+			new[] { 0, 0x60, 0x61 }, new[] { 0, 0x60, 0x61 }, new[] { 1, 0x60, 0x61 }, new[] { 0 }, new[] { 1 },
+			new[] { 1, 0x60, 0x61, 2, 3, 4, 5, 6 },
+		};
+
+		private static bool SeriesHasArea(ushort Model, int area)
+		{
+			int series = (Model & 0x0F) >> 1;
+			return area >= 0x80 || Array.IndexOf(SeriesAreas[series < SeriesAreas.Length ? series : 0], area) >= 0;
+		}
+
 		private static bool IsWordOnly(int area)
 		{
 			return area == 0x60 || area == 0x61 || area == 2 || area == 3 || area == 5;
@@ -147,7 +163,7 @@ namespace BradeVel.BaseClasses.EditDriver
 			address = int.Parse(m.Groups[3].Value);
 			if (m.Groups[4].Success)
 				bit = int.Parse(m.Groups[4].Value);
-			if (address > 65535 || bit > 7)
+			if (address > 65535 || bit > 7 || !SeriesHasArea(Model, area))
 				return 1;
 			DeviceItem = new byte[8];
 			DeviceItem[0] = (byte)bit;

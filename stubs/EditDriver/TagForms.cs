@@ -202,7 +202,16 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 			if (!File.Exists(path))
 				return null;
 			ImportLog log = new ImportLog();
-			_TagFile.ReadXml(path, log, out ArrayList types, out ArrayList tags, out ArrayList addresses);
+			ArrayList types, tags, addresses;
+			try
+			{
+				_TagFile.ReadXml(path, log, out types, out tags, out addresses);
+			}
+			catch (System.Xml.XmlException)
+			{
+				MessageBox.Show(this, "The file can't be read: it is not a tag export.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return null;
+			}
 			log.Merge(_TagFile.Import(types, tags, new ArrayList(), addresses, TagFile.OverWriteMode.Confirm));
 			return log;
 		}

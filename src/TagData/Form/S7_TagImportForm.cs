@@ -13,11 +13,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Form
 	/// </summary>
 	public class S7_TagImportForm : TagImportForm
 	{
-		private ISeriesInformation m_iS7Series;
-
 		public S7_TagImportForm(ISeriesInformation iS7Series)
 		{
-			m_iS7Series = iS7Series;
 		}
 
 		private S7_TagFile S7TagFile => (S7_TagFile)_TagFile;
@@ -33,7 +30,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Form
 
 		/// <summary>
 		/// Analyses the project's chosen program and imports its types and tags: a size check first,
-		/// then the import. A project that does not open imports nothing.
+		/// then the import, which alone asks about names that exist. A project that does not open imports nothing.
 		/// </summary>
 		public ImportLog ImportS7Project(string path)
 		{
@@ -55,7 +52,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Form
 			}
 			// ImportViaTagImportDlg finds types by binary search, so they are sorted by name first.
 			dataTypeList.Sort(new DataTypeNameComparer());
-			S7TagFile.ImportViaTagImportDlg(S7_TagFile.ImportKind.Calculate, this, dataTypeList, tagList, new ArrayList(), addrInfoList, TagFile.OverWriteMode.Confirm);
+			// The size check asks nothing: it takes every name as replaced; the import asks.
+			S7TagFile.ImportViaTagImportDlg(S7_TagFile.ImportKind.Calculate, this, dataTypeList, tagList, new ArrayList(), addrInfoList, TagFile.OverWriteMode.YesToAll);
 			log.Merge(S7TagFile.ImportViaTagImportDlg(S7_TagFile.ImportKind.Import, this, dataTypeList, tagList, new ArrayList(), addrInfoList, TagFile.OverWriteMode.Confirm));
 			return log;
 		}
