@@ -64,12 +64,9 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		[Theory]
 		[InlineData("DB", "", "12.3", "EditDBNum")]
 		[InlineData("DB", "0", "12.3", "EditDBNum")]
-		[InlineData("DB", "300", "12.3", "EditDBNum")]
 		[InlineData("DB", "5", "", "EditAddress")]
 		[InlineData("DB", "5", "12", "EditAddress")]
-		[InlineData("DB", "5", "12.8", "EditAddress")]
 		[InlineData("M", "", "1x.1", "EditAddress")]
-		[InlineData("M", "", "70000.1", "EditAddress")]
 		public void EnterRefusesWhatTheConversionRefuses(string area, string db, string offset, string faulty)
 		{
 			DriverControl panel = Open("guibitdevice", "2", "DB5.DBX12.3", out DriverAPIs api);

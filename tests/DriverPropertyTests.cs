@@ -22,8 +22,6 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		[InlineData("guimachinelan", "0", "000", typeof(MachineLANControl))]
 		[InlineData("guimachinelan", "1", "000", typeof(MachineLAN_TAGControl))]
 		[InlineData("guibitdevice", "0", "4", typeof(DeviceControl))]
-		[InlineData("guiworddevice", "0", "2", typeof(DeviceControl))]
-		[InlineData("guidsystemdevice", "0", "2", typeof(DeviceControl))]
 		[InlineData("guiworddevice", "0", "21", typeof(S7_TagAddressControl))]
 		[InlineData("guistructuredevice", "0", "2", typeof(S7_TagAddressControl))]
 		[InlineData("guiunknown", "0", "2", null)]

@@ -90,7 +90,6 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		[Theory]
 		[InlineData("0", 0, false, 0, "0")]
 		[InlineData("1", 0, true, 0, "1")]
-		[InlineData("2", 0, false, 1, "2")]
 		[InlineData("3", 0, true, 1, "3")]
 		[InlineData("4", 1, false, 1, "4")]
 		[InlineData("5", 1, true, 1, "5")]

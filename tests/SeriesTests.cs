@@ -8,8 +8,16 @@ using Xunit;
 
 namespace BradeVel.Drivers.SIES7TCP.Tests
 {
-	public class SeriesTests
+	public class SeriesTests : IDisposable
 	{
+		private readonly ushort _Model = S7Series.Instance.GetModel();
+
+		/// <summary>Leaves the shared series as the test found it.</summary>
+		public void Dispose()
+		{
+			S7Series.Instance.SetModel(_Model);
+		}
+
 		[Fact]
 		public void ModelCodeCarriesSeriesAndLanguage()
 		{

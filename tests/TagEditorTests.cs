@@ -196,6 +196,12 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			{
 				Assert.Null(Edit(() => Click("_AddButton"), "Run", "BOOL", "DB", "1", "0.1"));
 				Assert.Null(Edit(() => Click("_AddButton"), "Label", "STRING", "DB", "2", "0", "20"));
+				// A struct-array type is left out of the filter.
+				TagDataType skipped = _File.NewTagDataTypeHelper();
+				skipped.Name = "#Pair";
+				skipped.Type = (uint)TagDataType.TypeID.TYPE_STRING;
+				skipped.DataSize = 2 * 8 + 16;
+				Assert.Equal(0u, _File.AddTagDataType(skipped, false));
 				DriverProperty property = new DriverProperty();
 				property.TagManager = new TagManager(folder) { PlcCode = property.MyPlcCode, Helper = _Helper };
 				property.TagManager.Save(property.MyPlcCode, _File);
