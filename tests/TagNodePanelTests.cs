@@ -32,6 +32,16 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			return Panel.Get<S7_SelectTagControl>(panel, "_SelectTagControl");
 		}
 
+		/// <summary>Saves the node of a model with a new tag set.</summary>
+		private void SaveWithNewTagSet(string model)
+		{
+			_Api["[node],model"] = model;
+			DriverControl panel = Panel.Open(_Property, "guimachinelan");
+			Selector(panel).UseTag = true;
+			Selector(panel).NewTagData();
+			panel.DoDataExchange(true);
+		}
+
 		[Fact]
 		public void NewTagSetIsSavedWithTheNodeAndSelectedAgain()
 		{
@@ -83,14 +93,9 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		[Fact]
 		public void TagSetOfAnotherPlcTypeIsRefusedWithAWarning()
 		{
-			_Api["[node],model"] = "004";
-			DriverControl panel = Panel.Open(_Property, "guimachinelan");
-			Selector(panel).UseTag = true;
-			Selector(panel).NewTagData();
-			panel.DoDataExchange(true);
+			SaveWithNewTagSet("004");
 			Assert.Equal("020", _Api["[node],model"]);
-
-			panel = Panel.Open(_Property, "guimachinelan");
+			DriverControl panel = Panel.Open(_Property, "guimachinelan");
 			Panel.Get<ComboBox>(panel, "cbPLCType").SelectedIndex = 2;
 			uint result = 0;
 			Assert.Equal(new[] { "SIEMENS S7 TCP/IP" }, Dialogs.Answer(() => result = panel.DoDataExchange(true)));
@@ -124,13 +129,8 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		[Fact]
 		public void TagSetIsFoundInEitherLanguage()
 		{
-			_Api["[node],model"] = "005";
+			SaveWithNewTagSet("005");
 			DriverControl panel = Panel.Open(_Property, "guimachinelan");
-			Selector(panel).UseTag = true;
-			Selector(panel).NewTagData();
-			panel.DoDataExchange(true);
-
-			panel = Panel.Open(_Property, "guimachinelan");
 			Panel.Get<RadioButton>(panel, "rdEnglish").Checked = true;
 			Assert.Equal(0u, panel.DoDataExchange(true));
 			Assert.Equal("020", _Api["[node],model"]);
@@ -143,13 +143,8 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 		[Fact]
 		public void SaveAfterATagChangeKeepsTheModel()
 		{
-			_Api["[node],model"] = "005";
+			SaveWithNewTagSet("005");
 			DriverControl panel = Panel.Open(_Property, "guimachinelan");
-			Selector(panel).UseTag = true;
-			Selector(panel).NewTagData();
-			panel.DoDataExchange(true);
-
-			panel = Panel.Open(_Property, "guimachinelan");
 			S7_SelectTagControl selector = Selector(panel);
 			selector.NewTagData();
 			Panel.Get<ComboBox>(selector, "_TagDataList").SelectedIndex = 0;

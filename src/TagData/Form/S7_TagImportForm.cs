@@ -30,7 +30,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Form
 
 		/// <summary>
 		/// Analyses the project's chosen program and imports its types and tags: a size check first,
-		/// then the import, which alone asks about names that exist. A project that does not open imports nothing.
+		/// then the import, which alone asks about names that exist. A project that does not open
+		/// imports nothing.
 		/// </summary>
 		public ImportLog ImportS7Project(string path)
 		{
