@@ -195,6 +195,7 @@ namespace BradeVel.Drivers.SIES7TCP
             _Series = (PLC_SERIES)(ushort)((usModel >> 1) & 0x000F);
             // The notation flag is the lowest bit: 1 means German, 0 means English.
             _InGerman = (usModel & 0x0001) != 0;
+            _InFetchWrite = _Series == PLC_SERIES.S7_300_400_FetchWrite;
             return this;
         }
 
@@ -216,6 +217,7 @@ namespace BradeVel.Drivers.SIES7TCP
                 _Series = PLC_SERIES.S7_300_400_FetchWrite;
             else
                 _Series = (PLC_SERIES)(ushort)(lSelectedIndex + 1);
+            _InFetchWrite = _Series == PLC_SERIES.S7_300_400_FetchWrite;
             _InGerman = bGerman;
             return this;
         }

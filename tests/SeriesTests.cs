@@ -31,8 +31,10 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 
 			series.SetModel(0, false, 0);
 			Assert.Equal(S7Series.PLC_SERIES.S7_300_400_FetchWrite, series.Series);
+			Assert.True(series.FetchWrite);
 			Assert.Equal(0, series.GetModel());
 			series.SetModel(0, true, 1);
+			Assert.False(series.FetchWrite);
 			Assert.Equal(3, series.GetModel());
 			Assert.Equal(0, series.IndexToSelect);
 			series.SetModel(3, false, 1);
@@ -46,6 +48,9 @@ namespace BradeVel.Drivers.SIES7TCP.Tests
 			Assert.Throws<ArgumentException>(() => series.SetModel(7, false, 0));
 			// A refused model leaves the series as it was.
 			Assert.Equal(8, series.GetModel());
+			// Model codes 0 and 1 are the Fetch/Write connection.
+			series.SetModel((ushort)1);
+			Assert.True(series.FetchWrite);
 		}
 
 		[Fact]
