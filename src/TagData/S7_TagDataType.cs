@@ -77,9 +77,9 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		public override TAGINFO GetTypeInfo(uint BaseType)
 		{
 			TAGINFO tagInfo = base.GetTypeInfo(BaseType);
-			// For type ID 27 the size reported is this type's LeafCount, not the size from the
+			// For strings the size reported is this type's LeafCount, not the size from the
 			// base type information.
-			if (tagInfo.TypeID == 27)
+			if (tagInfo.TypeID == (uint)TypeID.TYPE_STRING)
 				tagInfo.Size = this.LeafCount;
 			return tagInfo;
 		}
@@ -138,16 +138,16 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 
 		protected override void ExportAdditionalAttribute(XmlTagDataWriter xmlWriter)
 		{//Struct Array와 일반 Array가 구별되지 않아 Struct Array 확인용 구분자로 처리.
-			// Only type 38 gets the Size attribute, since saved files give no other way to tell a
+			// Only structures get the Size attribute, since saved files give no other way to tell a
 			// struct array from a plain array.
-			if(this.Type == 38)
+			if(this.Type == (uint)TypeID.TYPE_STRUCT)
 			{
 				xmlWriter.WriteAttributeString(DATA_SIZE_ATTRIBUTE, this.DataSize.ToString()); 
 			}
 		}
 		protected override bool ImportAdditionalAttribute(Hashtable attributes)
 		{//Struct Array와 일반 Array가 구별되지 않아 Struct Array 확인용 구분자로 처리.
-			if(this.Type == 38)
+			if(this.Type == (uint)TypeID.TYPE_STRUCT)
 			{
 				// Reset first so a missing or unparsable Size attribute loads as zero rather than
 				// keeping an earlier value.

@@ -1,5 +1,6 @@
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.BaseClasses.EditDriver.TagData;
+using BradeVel.BaseClasses.EditDriver.TagData.Control;
 using BradeVel.BaseClasses.EditDriver.TagData.Form;
 using System;
 using System.Collections;
@@ -121,7 +122,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			TagDataType DataType)
 		{
 			uint num = 0u;
-			if (38u == DataType.Type)
+			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				num = (uint)((DataType.SubInfo as StructureInfo).MemberList.Count * GetAddressInfoSize());
 			}
@@ -166,7 +167,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			foreach (TagDataType item in dataTypeList)
 			{
-				if ((int)item.Type != 38)
+				if (item.Type != (uint)TagDataType.TypeID.TYPE_STRUCT)
 				{
 					continue;
 				}
@@ -214,7 +215,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				foreach (TagDataType item in dataTypeImpList)
 				{
-					if ((int)item.Type != 38)
+					if (item.Type != (uint)TagDataType.TypeID.TYPE_STRUCT)
 					{
 						continue;
 					}
@@ -304,7 +305,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			ArrayList AddrInfoList)
 		{
 			ArrayList arrayList = new ArrayList();
-			if ((int)DataType.Type == 38)
+			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				foreach (TagInfo memberList in (DataType.SubInfo as StructureInfo).MemberList)
 				{
@@ -447,7 +448,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			ArrayList AnalyzedAddrInfoList,
 			ArrayList AddrInfoList)
 		{
-			if ((int)AnalyzedDataType.Type != 38)
+			if (AnalyzedDataType.Type != (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				return;
 			}
@@ -485,7 +486,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			foreach (TagDataType dataType in DataTypeList)
 			{
-				if ((int)dataType.Type != 38)
+				if (dataType.Type != (uint)TagDataType.TypeID.TYPE_STRUCT)
 				{
 					continue;
 				}
@@ -512,9 +513,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return null;
 			}
-			// A base type of 1 is the bit type; bit addresses are formatted differently from
-			// word-sized ones.
-			bool p3 = 1 == GetBaseTypeForStructArrray(tagInfo.Type);
+			// Bit addresses are formatted differently from word-sized ones.
+			bool p3 = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(tagInfo.Type);
 			if (TAGAddressInfoToString(Model, button, out string DeviceAddr, p3) != 0)
 			{
 				return null;
@@ -525,14 +525,14 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		protected override ArrayList GetExportAddressList(
 			TagDataType dataType)
 		{
-			if ((int)dataType.Type != 38)
+			if (dataType.Type != (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				return AddressInfo;
 			}
 			ArrayList arrayList = new ArrayList();
 			foreach (TagInfo member in dataType.MemberList)
 			{
-				bool p3 = 1 == GetBaseTypeForStructArrray(member.Type);
+				bool p3 = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(member.Type);
 				string DeviceAddr = string.Empty;
 				byte[] button;
 				if (GetAddressInfo(member) is byte[] array)
@@ -562,15 +562,15 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			((XmlWriter)xmlWriter).WriteStartElement("TagFileInformation");
 			m_iS7Series.SetModel(Model);
 			string value = m_iS7Series.ToString();
-			((XmlWriter)xmlWriter).WriteElementString("PLCType", value);
+			((XmlWriter)xmlWriter).WriteElementString(TAGFILEINFO_SERIES_ELEMENT, value);
 			// The low bit of Model selects the device-name language written to the export file.
 			if (0 == (Model & 1))
 			{
-				((XmlWriter)xmlWriter).WriteElementString("DeviceNames", "English");
+				((XmlWriter)xmlWriter).WriteElementString(TAGFILEINFO_DEVICENAMES_ELEMENT, TAGFILEINFO_NAMES_ENG_VALUE);
 			}
 			else
 			{
-				((XmlWriter)xmlWriter).WriteElementString("DeviceNames", "German");
+				((XmlWriter)xmlWriter).WriteElementString(TAGFILEINFO_DEVICENAMES_ELEMENT, TAGFILEINFO_NAMES_GER_VALUE);
 			}
 			((XmlWriter)xmlWriter).WriteEndElement();
 		}
@@ -612,7 +612,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		public override bool CalcLeafCount(
 			TagDataType DataType)
 		{
-			if ((int)DataType.Type == 27)
+			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRING)
 			{
 				decimal d = default(decimal);
 				// Leaf count is the bit-field size in bytes, less 2 when it exceeds 2; e.g.
@@ -627,7 +627,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					d = num;
 				}
 				// A bit field under 8 bits yields zero leaves and is rejected.
-				if (d <= 0m || d > new decimal(4294967295u))
+				if (d <= 0m || d > uint.MaxValue)
 				{
 					return false;
 				}
@@ -642,12 +642,12 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			object addrInfo,
 			bool OverWrite)
 		{
-			uint result = 10u;
+			uint result = TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
 			if (addrInfo == null)
 			{
 				return result;
 			}
-			bool is_BitType = 1 == GetBaseTypeID(((BaseNameTagData)info).TypeName, m_ImportViaGUI ? m_DataTypeList : DataTypes);
+			bool is_BitType = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(((BaseNameTagData)info).TypeName, m_ImportViaGUI ? m_DataTypeList : DataTypes);
 			string DeviceAddr = string.Empty;
 			if (!(addrInfo is byte[] button) || TAGAddressInfoToString(Model, button, out DeviceAddr, is_BitType) != 0)
 			{
@@ -674,7 +674,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					// last valid start is 65528.
 					if (65528u < num)
 					{
-						return 10u;
+						return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
 					}
 					break;
 				}
@@ -683,16 +683,16 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				switch (tagDataType.Type)
 				{
-				case 27u:
+				case (uint)TagDataType.TypeID.TYPE_STRING:
 					// The last element, start + LeafCount - 1, must not pass 65535; e.g. start
 					// 65530 with 10 leaves reaches 65539 and fails.
-					if ((long)(num + tagDataType.LeafCount - 1) > 65535L)
+					if ((long)(num + tagDataType.LeafCount - 1) > MAX_ADDRESS_RANGE)
 					{
-						return 10u;
+						return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
 					}
 					break;
-				case 38u:
-				case 37u:
+				case (uint)TagDataType.TypeID.TYPE_STRUCT:
+				case (uint)TagDataType.TypeID.TYPE_ARRAY:
 					break;
 				}
 			}
@@ -702,7 +702,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		public override bool CalcDataSize(
 			TagDataType DataType)
 		{
-			if ((int)DataType.Type == 38 && DataType.DataSize != 0)
+			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT && DataType.DataSize != 0)
 			{
 				if (0 >= DataType.DataSize || uint.MaxValue < DataType.DataSize)
 				{
@@ -807,7 +807,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			switch (userDefinedDataType.Type)
 			{
-			case 37u:
+			case (uint)TagDataType.TypeID.TYPE_ARRAY:
 			{
 				string dataTypeName = GetDataTypeName(userDefinedDataType.SubInfo.BaseType);
 				if (!IsBaseDataType(dataTypeName))
@@ -816,7 +816,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				break;
 			}
-			case 38u:
+			case (uint)TagDataType.TypeID.TYPE_STRUCT:
 				if (userDefinedDataType.MemberList != null)
 				{
 					foreach (TagInfo member in userDefinedDataType.MemberList)
@@ -840,7 +840,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return arrayList;
 			}
-			if ((int)tagDataType.Type == 38 && tagDataType.MemberList != null)
+			if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT && tagDataType.MemberList != null)
 			{
 				foreach (TagInfo memberList in tagDataType.MemberList)
 				{
@@ -864,16 +864,16 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			if (IsUserDefinedDataType(TagType))
 			{
-				// User-defined type numbers start at 41, so the type number minus 41 is the index
-				// into DataTypes.
-				int index = (int)(TagType - 41);
+				// User-defined type numbers start at USER_TYPE_START, so the type number less it is
+				// the index into DataTypes.
+				int index = (int)(TagType - TagDataType.USER_TYPE_START);
 				TagDataType tagDataType = (TagDataType)DataTypes[index];
-				if ((int)tagDataType.Type == 37)
+				if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_ARRAY)
 				{
 					ArrayInfo arrayInfo = (ArrayInfo)tagDataType.SubInfo;
 					return GetBaseTypeForStructArrray(((BaseSubDataType)arrayInfo).BaseType);
 				}
-				if ((int)tagDataType.Type == 38)
+				if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 				{
 					StructureInfo structureInfo = (StructureInfo)tagDataType.SubInfo;
 					// A structure's base type is taken from its first member; a structure with no
@@ -907,7 +907,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 
 		protected override uint ValidAddressInfo(TagDataType data, ArrayList addrInfoList)
 		{
-			if (data.Type != 38u)
+			if (data.Type != (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				return 0;
 			}
@@ -952,7 +952,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			bool OverWrite)
 		{
 			uint result = 0u;
-			if ((int)DataType.Type == 38)
+			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				StructureInfo structureInfo = DataType.SubInfo as StructureInfo;
 				// A member count differing from the supplied address count is rejected with 30
@@ -980,7 +980,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			ArrayList AddrList)
 		{
 			uint result = 0u;
-			if ((int)DataType.Type == 38)
+			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				StructureInfo structureInfo = DataType.SubInfo as StructureInfo;
 				foreach (TagInfo memberList in structureInfo.MemberList)
@@ -1069,7 +1069,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				switch (tagDataType.Type)
 				{
-				case 37u:
+				case (uint)TagDataType.TypeID.TYPE_ARRAY:
 				{
 					if (tagDataType.SubInfo is ArrayInfo arrayInfo)
 					{
@@ -1077,13 +1077,13 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					}
 					return tagDataType.Type;
 				}
-				case 38u:
+				case (uint)TagDataType.TypeID.TYPE_STRUCT:
 					if (tagDataType.SubInfo is StructureInfo structureInfo && 0 < structureInfo.MemberList.Count && structureInfo.MemberList[0] is TagInfo memberInfo)
 					{
 						return GetBaseTypeID(memberInfo.TypeName, DataTypeList);
 					}
 					return tagDataType.Type;
-				case 27u:
+				case (uint)TagDataType.TypeID.TYPE_STRING:
 					return tagDataType.Type;
 				}
 			}
@@ -1129,7 +1129,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				return null;
 			}
 			byte[] DeviceItem = new byte[this.GetAddressInfoSize()];
-			bool flag = 1 == GetBaseTypeID(tagInfo.TypeName, DataTypeList);
+			bool flag = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(tagInfo.TypeName, DataTypeList);
 			if (TagStringToAddressInfo(Model, DeviceAddr, out DeviceItem, flag) != 0)
 			{
 				return null;

@@ -269,7 +269,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
                     _DBNo.Focus();
                     // A nonzero return rejects the entry. Focus is moved to the offending field
                     // first so the user can correct it.
-                    return 10;
+                    return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
                 }
             }
 
@@ -277,7 +277,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             if(this.GetDeviveItem()==null){
                 _AddressTxt.SelectAll();
                 _AddressTxt.Focus();
-                return 10;
+                return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
             }
 
             return 0;
@@ -691,11 +691,11 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             switch( typeBase )
             {
             // These base type numbers are mapped directly and do not use the general group lookup.
-            case 18:
+            case (uint)TagDataType.TypeID.S5TIME:
                 return TagDataType.TypeGroup.Word;
 
-            case 20:
-            case 27:
+            case (uint)TagDataType.TypeID.DATE_AND_TIME:
+            case (uint)TagDataType.TypeID.TYPE_STRING:
                 return TagDataType.TypeGroup.Byte;
             }
             if( this._TagFile.IsBaseDataType( typeBase ))
