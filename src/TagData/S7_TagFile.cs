@@ -7,8 +7,6 @@ using System.Collections;
 using System.Drawing;
 using System.Reflection;
 using System.Resources;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace BradeVel.Drivers.SIES7TCP.TagData
 {
@@ -134,9 +132,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			ref byte[] Buffer,
 			int StartPos)
 		{
-			byte[] Buffer2 = new byte[(int)GetAddressInfoSize()];
-			Buffer2 = (byte[])Info;
-			return BaseTagData.SetBuffer(ref Buffer, StartPos, Buffer2);
+			return BaseTagData.SetBuffer(ref Buffer, StartPos, (byte[])Info);
 		}
 
 		public override int LoadAddressInfo(
@@ -145,10 +141,10 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			int StartPos,
 			uint Size)
 		{
-			byte[] value = new byte[(int)GetAddressInfoSize()];
-			Array.Copy(Buffer, StartPos, value, 0, (int)InfoSize);
+			byte[] value = new byte[GetAddressInfoSize()];
+			Array.Copy(Buffer, StartPos, value, 0, InfoSize);
 			AddressInfo.Add(value);
-			return (int)InfoSize;
+			return InfoSize;
 		}
 
 		public override uint GetAddressInfoListForCopy(
@@ -178,7 +174,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 			}
 			// Byte size of the copied address block, 8 bytes per entry; e.g. 3 entries give 24.
-			return (uint)(addrInfoList.Count * (int)GetAddressInfoSize());
+			return (uint)(addrInfoList.Count * GetAddressInfoSize());
 		}
 
 		public override byte[] GetAddressInfoBufferForCopy(
@@ -190,12 +186,12 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			// Entries are packed back to back at a fixed 8-byte stride, the layout
 			// GetAddressInfoListForPaste reads back.
-			byte[] array = new byte[addrInfoList.Count * (int)GetAddressInfoSize()];
+			byte[] array = new byte[addrInfoList.Count * GetAddressInfoSize()];
 			int num = 0;
 			for (int i = 0;i < addrInfoList.Count;i++)
 			{
 				((byte[])addrInfoList[i]).CopyTo(array, num);
-				num += (int)GetAddressInfoSize();
+				num += GetAddressInfoSize();
 			}
 			return array;
 		}
@@ -265,11 +261,11 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				byte[] array = new byte[addrInfoSize];
 				Array.Copy(Buffer, num, array, 0, array.Length);
 				addrInfoList.Add(array);
-				num += (int)addrInfoSize;
+				num += addrInfoSize;
 			}
 			// Returns the bytes consumed so the caller can advance past the address block; Buffer
 			// must hold Pos + addrInfoSize * Count bytes or Array.Copy throws.
-			return (int)addrInfoSize * (int)Count;
+			return addrInfoSize * Count;
 		}
 
 		public override TagInfo NewTagInfoHelper()
@@ -282,7 +278,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			// Info1 beyond the list, including uint.MaxValue set for unconvertible addresses
 			// during import, yields null instead of an index error.
-			if (AddressInfo == null || AddressInfo.Count == 0 || (long)AddressInfo.Count <= (long)((ulong)tag.Info1))
+			if (AddressInfo == null || AddressInfo.Count == 0 || AddressInfo.Count <= tag.Info1)
 			{
 				return null;
 			}
@@ -293,7 +289,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			TagInfo tag,
 			ArrayList AddrInfoList)
 		{
-			if (AddrInfoList == null || AddrInfoList.Count == 0 || (long)AddrInfoList.Count <= (long)((ulong)tag.Info1))
+			if (AddrInfoList == null || AddrInfoList.Count == 0 || AddrInfoList.Count <= tag.Info1)
 			{
 				return null;
 			}
@@ -397,7 +393,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				{
 					if (tagDataType != null)
 					{
-						flag |= RemoveTagDataTypeIncludingFollowers(((BaseNameTagData)tagDataType).Name);
+						flag |= RemoveTagDataTypeIncludingFollowers(tagDataType.Name);
 					}
 				}
 			}
@@ -413,7 +409,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			string typeName = tagInfo.TypeName;
 			// The type name is read before removal because the tag object is no longer in the file
 			// afterwards.
-			bool flag = RemoveTagInfo(((BaseNameTagData)tagInfo).HashKey);
+			bool flag = RemoveTagInfo(tagInfo.HashKey);
 			if (flag)
 			{
 				RemoveTagDataTypeIncludingFollowers(typeName);
@@ -534,11 +530,9 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				bool p3 = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(member.Type);
 				string DeviceAddr = string.Empty;
-				byte[] button;
 				if (GetAddressInfo(member) is byte[] array)
 				{
-					button = array;
-					if (TAGAddressInfoToString(Model, button, out DeviceAddr, p3) != 0)
+					if (TAGAddressInfoToString(Model, array, out DeviceAddr, p3) != 0)
 					{
 						return null;
 					}
@@ -559,20 +553,20 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		protected override void ExportTagFileInfo(
 			XmlTagDataWriter xmlWriter)
 		{
-			((XmlWriter)xmlWriter).WriteStartElement("TagFileInformation");
+			xmlWriter.WriteStartElement("TagFileInformation");
 			m_iS7Series.SetModel(Model);
 			string value = m_iS7Series.ToString();
-			((XmlWriter)xmlWriter).WriteElementString(TAGFILEINFO_SERIES_ELEMENT, value);
+			xmlWriter.WriteElementString(TAGFILEINFO_SERIES_ELEMENT, value);
 			// The low bit of Model selects the device-name language written to the export file.
 			if (0 == (Model & 1))
 			{
-				((XmlWriter)xmlWriter).WriteElementString(TAGFILEINFO_DEVICENAMES_ELEMENT, TAGFILEINFO_NAMES_ENG_VALUE);
+				xmlWriter.WriteElementString(TAGFILEINFO_DEVICENAMES_ELEMENT, TAGFILEINFO_NAMES_ENG_VALUE);
 			}
 			else
 			{
-				((XmlWriter)xmlWriter).WriteElementString(TAGFILEINFO_DEVICENAMES_ELEMENT, TAGFILEINFO_NAMES_GER_VALUE);
+				xmlWriter.WriteElementString(TAGFILEINFO_DEVICENAMES_ELEMENT, TAGFILEINFO_NAMES_GER_VALUE);
 			}
-			((XmlWriter)xmlWriter).WriteEndElement();
+			xmlWriter.WriteEndElement();
 		}
 
 		public override bool IsValidName(
@@ -582,7 +576,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return false;
 			}
-			char[] array = new char[11]
+			char[] array = new char[]
 			{
 				'"',
 				'&',
@@ -614,7 +608,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRING)
 			{
-				decimal d = default(decimal);
+				decimal d;
 				// Leaf count is the bit-field size in bytes, less 2 when it exceeds 2; e.g.
 				// DataSize 64 gives 8 bytes and 6 leaves, DataSize 16 gives 2.
 				uint num = DataType.DataSize / 8u;
@@ -647,7 +641,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return result;
 			}
-			bool is_BitType = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(((BaseNameTagData)info).TypeName, m_ImportViaGUI ? m_DataTypeList : DataTypes);
+			bool is_BitType = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(info.TypeName, m_ImportViaGUI ? m_DataTypeList : DataTypes);
 			string DeviceAddr = string.Empty;
 			if (!(addrInfo is byte[] button) || TAGAddressInfoToString(Model, button, out DeviceAddr, is_BitType) != 0)
 			{
@@ -766,7 +760,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				if (num > 0)
 				{
-					targetTagInfo.Info1 = (uint)((long)targetTagInfo.Info1 - (long)num);
+					targetTagInfo.Info1 -= (uint)num;
 				}
 			}
 		}
@@ -871,7 +865,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_ARRAY)
 				{
 					ArrayInfo arrayInfo = (ArrayInfo)tagDataType.SubInfo;
-					return GetBaseTypeForStructArrray(((BaseSubDataType)arrayInfo).BaseType);
+					return GetBaseTypeForStructArrray(arrayInfo.BaseType);
 				}
 				if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 				{
@@ -893,7 +887,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			bool IsBit)
 		{
 			// Bit 0x8000 is set on the model before every conversion call, in both directions.
-			return GetDriverAPIs().StringToDeviceItem((ushort)((uint)Model | 0x8000u), DeviceAddr, out DeviceItem, IsBit);
+			return GetDriverAPIs().StringToDeviceItem((ushort)(Model | 0x8000), DeviceAddr, out DeviceItem, IsBit);
 		}
 
 		public uint TAGAddressInfoToString(
@@ -902,7 +896,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			out string DeviceAddr,
 			bool IsBit)
 		{
-			return GetDriverAPIs().DeviceItemToString((ushort)((uint)Model | 0x8000u), DeviceItem, out DeviceAddr, IsBit);
+			return GetDriverAPIs().DeviceItemToString((ushort)(Model | 0x8000), DeviceItem, out DeviceAddr, IsBit);
 		}
 
 		protected override uint ValidAddressInfo(TagDataType data, ArrayList addrInfoList)
@@ -915,8 +909,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				if (!(GetAddressInfo(structureMember, addrInfoList) is string addrInfo))
 					return 30;
-				var result = ValidAddressInfo(structureMember, addrInfo);
-				if (result is false)
+				if (!ValidAddressInfo(structureMember, addrInfo))
 					return 30;
 			}
 			return 0;
@@ -930,15 +923,11 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			// Conversion is tried first as a bit address and then as a word address, so either
 			// form is accepted; DeviceItem is whatever the last call produced.
-			byte[] DeviceItem = new byte[this.GetAddressInfoSize()];
-			const bool IsBit1 = false;
-			const bool IsBit2 = true;
+			byte[] DeviceItem;
 			// 16bit以上とbit型ではチェックが異なる
-			var isValidAddr1 = TagStringToAddressInfo(this.Model, deviceAddr, out DeviceItem, IsBit2);
-			if (isValidAddr1 != 0)
+			if (TagStringToAddressInfo(this.Model, deviceAddr, out DeviceItem, IsBit: true) != 0)
 			{
-				var isValidAddr2 = TagStringToAddressInfo(this.Model, deviceAddr, out DeviceItem, IsBit1);
-				if (isValidAddr2 != 0)
+				if (TagStringToAddressInfo(this.Model, deviceAddr, out DeviceItem, IsBit: false) != 0)
 				{
 					return false;
 				}
@@ -979,7 +968,6 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			TagDataType DataType,
 			ArrayList AddrList)
 		{
-			uint result = 0u;
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				StructureInfo structureInfo = DataType.SubInfo as StructureInfo;
@@ -989,7 +977,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					AddAddressInfoHelper(memberList, addressInfo);
 				}
 			}
-			return result;
+			return 0u;
 		}
 
 		private bool IsMatchDeviceName(
@@ -1073,7 +1061,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				{
 					if (tagDataType.SubInfo is ArrayInfo arrayInfo)
 					{
-						return GetBaseTypeID(((BaseSubDataType)arrayInfo).BaseTypeName, DataTypeList);
+						return GetBaseTypeID(arrayInfo.BaseTypeName, DataTypeList);
 					}
 					return tagDataType.Type;
 				}
@@ -1128,9 +1116,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return null;
 			}
-			byte[] DeviceItem = new byte[this.GetAddressInfoSize()];
 			bool flag = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(tagInfo.TypeName, DataTypeList);
-			if (TagStringToAddressInfo(Model, DeviceAddr, out DeviceItem, flag) != 0)
+			if (TagStringToAddressInfo(Model, DeviceAddr, out byte[] DeviceItem, flag) != 0)
 			{
 				return null;
 			}
@@ -1153,7 +1140,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			s7_TagFile.AddressInfo = new ArrayList();
 			foreach (byte[] item in AddressInfo)
 			{
-				s7_TagFile.AddressInfo.Add(((ICloneable)item).Clone());
+				s7_TagFile.AddressInfo.Add(item.Clone());
 			}
 			s7_TagFile.DataTypes = new TagDataList(_UseUnicode);
 			foreach (TagDataType dataType in DataTypes)
@@ -1269,8 +1256,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 						// The counter's range is the tag count; SetTagInfoInformation advances it
 						// once per tag.
 						m_ImportCounter = new ImportCounter(TagList.Count, messageForm);
-						((System.Windows.Forms.Form)messageForm).Owner = guiOwner;
-						((Control)(object)messageForm).Show();
+						messageForm.Owner = guiOwner;
+						messageForm.Show();
 						m_DataTypeList = DataTypeList;
 						m_Log = importLog;
 						m_AddrInfoList = AddrInfoList;
@@ -1281,7 +1268,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 						ImportScopeInfo(importLog, ScopeList, ref m_OverWrite);
 						ImportTagData(importLog, TagList, AddrInfoList, ref m_OverWrite);
 						UpdateTimestamp();
-						((System.Windows.Forms.Form)messageForm).Close();
+						messageForm.Close();
 					}
 				}
 				finally
@@ -1324,16 +1311,16 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			TagDataType tagDataType = (TagDataType)m_DataTypeList[num];
 			// An OverWriteMode of 0 means the existing type is never checked for a conflict here.
-			if (m_OverWrite != 0 && ContainsDataType(((BaseNameTagData)tagDataType).Name))
+			if (m_OverWrite != 0 && ContainsDataType(tagDataType.Name))
 			{
 				bool flag = true;
 				if (m_OverWrite == TagFile.OverWriteMode.Confirm)
 				{
 					TagDataConfirmForm.TagDataDialogResult tagDataDialogResult = default(TagDataConfirmForm.TagDataDialogResult);
-					string message = string.Format(TagDef.GetString("MSG_ERROR_REPLACE_EXISTED_DATA"), ((BaseNameTagData)tagDataType).Name, TagDef.GetString("CONFLICT_TYPE_NAME_DATATYPE"));
+					string message = string.Format(TagDef.GetString("MSG_ERROR_REPLACE_EXISTED_DATA"), tagDataType.Name, TagDef.GetString("CONFLICT_TYPE_NAME_DATATYPE"));
 					using (TagDataConfirmForm tagDataConfirmForm = new TagDataConfirmForm(TagDef.GetString("DIALOG_TITLE_TAG_IMPORT"), message, SystemIcons.Exclamation))
 					{
-						((System.Windows.Forms.Form)tagDataConfirmForm).ShowDialog();
+						tagDataConfirmForm.ShowDialog();
 						tagDataDialogResult = tagDataConfirmForm.DlgResult;
 					}
 					switch (tagDataDialogResult)
@@ -1364,14 +1351,14 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				uint num2 = AddTagDataType(tagDataType, addressInfoList, true);
 				// Recorded as finished even when AddTagDataType fails, so the error is logged only
 				// once.
-				m_FinishedList.Add(((BaseNameTagData)tagDataType).Name, tagDataType);
+				m_FinishedList.Add(tagDataType.Name, tagDataType);
 				if (num2 == 0)
 				{
-					m_Log.AddLogWithResource(ImportLog.DataKind.DataType, LogList.LogKind.Information, ((BaseNameTagData)tagDataType).Name, "XML_INFO_IMPORT_SUCCESS");
+					m_Log.AddLogWithResource(ImportLog.DataKind.DataType, LogList.LogKind.Information, tagDataType.Name, "XML_INFO_IMPORT_SUCCESS");
 					m_Log[ImportLog.DataKind.DataType].SuccessCount++;
 					return true;
 				}
-				m_Log.AddLog(ImportLog.DataKind.DataType, LogList.LogKind.Error, ((BaseNameTagData)tagDataType).Name, num2);
+				m_Log.AddLog(ImportLog.DataKind.DataType, LogList.LogKind.Error, tagDataType.Name, num2);
 				m_Log[ImportLog.DataKind.DataType].ErrorCount++;
 			}
 			return false;
