@@ -29,8 +29,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				object y)
 			{
 				TagDataType dataType = (TagDataType)x;
-				string text = (string)y;
-				return string.Compare(dataType.Name, text);
+				string name = (string)y;
+				return string.Compare(dataType.Name, name);
 			}
 		}
 
@@ -43,25 +43,25 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				object x,
 				object y)
 			{
-				TagInfo tagInfo = x as TagInfo;
-				TagInfo tagInfo2 = y as TagInfo;
-				if (null == tagInfo && null == tagInfo2)
+				TagInfo xTagInfo = x as TagInfo;
+				TagInfo yTagInfo = y as TagInfo;
+				if (null == xTagInfo && null == yTagInfo)
 				{
 					return 0;
 				}
-				if (null == tagInfo)
+				if (null == xTagInfo)
 				{
 					return 1;
 				}
-				if (null == tagInfo2)
+				if (null == yTagInfo)
 				{
 					return -1;
 				}
-				if (tagInfo.Info1 == tagInfo2.Info1)
+				if (xTagInfo.Info1 == yTagInfo.Info1)
 				{
 					return 0;
 				}
-				if (tagInfo.Info1 < tagInfo2.Info1)
+				if (xTagInfo.Info1 < yTagInfo.Info1)
 				{
 					return 1;
 				}
@@ -119,12 +119,12 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		public override uint GetAddressInfoSize(
 			TagDataType DataType)
 		{
-			uint num = 0u;
+			uint size = 0u;
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
-				num = (uint)((DataType.SubInfo as StructureInfo).MemberList.Count * GetAddressInfoSize());
+				size = (uint)((DataType.SubInfo as StructureInfo).MemberList.Count * GetAddressInfoSize());
 			}
-			return num;
+			return size;
 		}
 
 		public override int SaveAddressInfo(
@@ -141,9 +141,9 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			int StartPos,
 			uint Size)
 		{
-			byte[] value = new byte[GetAddressInfoSize()];
-			Array.Copy(Buffer, StartPos, value, 0, InfoSize);
-			AddressInfo.Add(value);
+			byte[] deviceItem = new byte[GetAddressInfoSize()];
+			Array.Copy(Buffer, StartPos, deviceItem, 0, InfoSize);
+			AddressInfo.Add(deviceItem);
 			return InfoSize;
 		}
 
@@ -158,8 +158,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				TagInfo tagInfo = (TagInfo)enumerator.Value;
 				// Info1 is rewritten from an index into this file's AddressInfo to an index into
 				// addrInfoList, so each tag must pass through here only once.
-				byte[] value = (byte[])AddressInfo[(int)tagInfo.Info1];
-				tagInfo.Info1 = (uint)addrInfoList.Add(value);
+				byte[] deviceItem = (byte[])AddressInfo[(int)tagInfo.Info1];
+				tagInfo.Info1 = (uint)addrInfoList.Add(deviceItem);
 			}
 			foreach (TagDataType item in dataTypeList)
 			{
@@ -169,8 +169,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				foreach (TagInfo member in item.MemberList)
 				{
-					byte[] value2 = (byte[])AddressInfo[(int)member.Info1];
-					member.Info1 = (uint)addrInfoList.Add(value2);
+					byte[] deviceItem = (byte[])AddressInfo[(int)member.Info1];
+					member.Info1 = (uint)addrInfoList.Add(deviceItem);
 				}
 			}
 			// Byte size of the copied address block, 8 bytes per entry; e.g. 3 entries give 24.
@@ -186,14 +186,14 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			}
 			// Entries are packed back to back at a fixed 8-byte stride, the layout
 			// GetAddressInfoListForPaste reads back.
-			byte[] array = new byte[addrInfoList.Count * GetAddressInfoSize()];
-			int num = 0;
+			byte[] buffer = new byte[addrInfoList.Count * GetAddressInfoSize()];
+			int pos = 0;
 			for (int i = 0;i < addrInfoList.Count;i++)
 			{
-				((byte[])addrInfoList[i]).CopyTo(array, num);
-				num += GetAddressInfoSize();
+				((byte[])addrInfoList[i]).CopyTo(buffer, pos);
+				pos += GetAddressInfoSize();
 			}
-			return array;
+			return buffer;
 		}
 
 		protected override bool CreateDataTypeImportList(
@@ -217,8 +217,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					}
 					foreach (TagInfo member in item.MemberList)
 					{
-						byte[] value = (byte[])addrInfoList[(int)member.Info1];
-						member.Info1 = (uint)addrInfoImpList.Add(value);
+						byte[] deviceItem = (byte[])addrInfoList[(int)member.Info1];
+						member.Info1 = (uint)addrInfoImpList.Add(deviceItem);
 					}
 				}
 			}
@@ -241,8 +241,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				for (int i = 0;i < tagImpList.Count;i++)
 				{
 					TagInfo tagInfo = (TagInfo)tagImpList[i];
-					byte[] value = (byte[])addrInfoList[(int)tagInfo.Info1];
-					tagInfo.Info1 = (uint)addrInfoImpList.Add(value);
+					byte[] deviceItem = (byte[])addrInfoList[(int)tagInfo.Info1];
+					tagInfo.Info1 = (uint)addrInfoImpList.Add(deviceItem);
 				}
 			}
 			return result;
@@ -255,13 +255,13 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			byte addrInfoSize,
 			ushort Count)
 		{
-			int num = Pos;
+			int pos = Pos;
 			for (int i = 0;i < Count;i++)
 			{
-				byte[] array = new byte[addrInfoSize];
-				Array.Copy(Buffer, num, array, 0, array.Length);
-				addrInfoList.Add(array);
-				num += addrInfoSize;
+				byte[] deviceItem = new byte[addrInfoSize];
+				Array.Copy(Buffer, pos, deviceItem, 0, deviceItem.Length);
+				addrInfoList.Add(deviceItem);
+				pos += addrInfoSize;
 			}
 			// Returns the bytes consumed so the caller can advance past the address block; Buffer
 			// must hold Pos + addrInfoSize * Count bytes or Array.Copy throws.
@@ -300,37 +300,37 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			TagDataType DataType,
 			ArrayList AddrInfoList)
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList addressList = new ArrayList();
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
-				foreach (TagInfo memberList in (DataType.SubInfo as StructureInfo).MemberList)
+				foreach (TagInfo member in (DataType.SubInfo as StructureInfo).MemberList)
 				{
-					if (GetAddressInfo(memberList, AddrInfoList) is byte[] value)
+					if (GetAddressInfo(member, AddrInfoList) is byte[] deviceItem)
 					{
-						memberList.Info1 = (uint)arrayList.Add(value);
+						member.Info1 = (uint)addressList.Add(deviceItem);
 					}
 				}
 			}
-			return arrayList;
+			return addressList;
 		}
 
 		protected override uint AddAddressInfoHelper(
 			TagInfo Info,
 			object AddressInfo)
 		{
-			byte[] value = (byte[])AddressInfo;
+			byte[] deviceItem = (byte[])AddressInfo;
 			// Info1 becomes the new entry's index in AddressInfo; RemoveAddressInfo depends on
 			// that link staying in step.
-			Info.Info1 = (uint)this.AddressInfo.Add(value);
+			Info.Info1 = (uint)this.AddressInfo.Add(deviceItem);
 			return 0u;
 		}
 
 		protected override void RemoveAddressInfo(
 			TagInfo Info)
 		{
-			ArrayList arrayList = new ArrayList();
-			arrayList.Add(Info);
-			RemoveAddressInfo(arrayList);
+			ArrayList delTagInfoList = new ArrayList();
+			delTagInfoList.Add(Info);
+			RemoveAddressInfo(delTagInfoList);
 		}
 
 		protected override bool CompareTagInfoInfo1(
@@ -340,18 +340,18 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			bool UseTagFileAddressList)
 		{
 			bool result = false;
-			byte[] array = GetAddressInfo(SourceTagInfo, AddrInfoList) as byte[];
-			byte[] array2 = ((!UseTagFileAddressList) ? (GetAddressInfo(TargetTagInfo, AddrInfoList) as byte[]) : (GetAddressInfo(TargetTagInfo) as byte[]));
-			if (array == null || array2 == null)
+			byte[] sourceItem = GetAddressInfo(SourceTagInfo, AddrInfoList) as byte[];
+			byte[] targetItem = ((!UseTagFileAddressList) ? (GetAddressInfo(TargetTagInfo, AddrInfoList) as byte[]) : (GetAddressInfo(TargetTagInfo) as byte[]));
+			if (sourceItem == null || targetItem == null)
 			{
 				return false;
 			}
-			if (array.Length == array2.Length)
+			if (sourceItem.Length == targetItem.Length)
 			{
 				result = true;
-				for (int i = 0;i < array.Length;i++)
+				for (int i = 0;i < sourceItem.Length;i++)
 				{
-					if (array[i] != array2[i])
+					if (sourceItem[i] != targetItem[i])
 					{
 						result = false;
 						break;
@@ -385,19 +385,19 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 
 		protected bool RemoveUnusedTagDataTypes()
 		{
-			bool flag = false;
+			bool removed = false;
 			if (DataTypes != null && DataTypes.Count > 0)
 			{
-				object[] array = DataTypes.ToArray();
-				foreach (TagDataType tagDataType in array)
+				object[] dataTypes = DataTypes.ToArray();
+				foreach (TagDataType tagDataType in dataTypes)
 				{
 					if (tagDataType != null)
 					{
-						flag |= RemoveTagDataTypeIncludingFollowers(tagDataType.Name);
+						removed |= RemoveTagDataTypeIncludingFollowers(tagDataType.Name);
 					}
 				}
 			}
-			return flag;
+			return removed;
 		}
 
 		public bool RemoveTagInfoIncludeLinkageDataType(TagInfo tagInfo)
@@ -409,12 +409,12 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			string typeName = tagInfo.TypeName;
 			// The type name is read before removal because the tag object is no longer in the file
 			// afterwards.
-			bool flag = RemoveTagInfo(tagInfo.HashKey);
-			if (flag)
+			bool removed = RemoveTagInfo(tagInfo.HashKey);
+			if (removed)
 			{
 				RemoveTagDataTypeIncludingFollowers(typeName);
 			}
-			return flag;
+			return removed;
 		}
 
 		public override uint RemoveDataType(
@@ -423,12 +423,12 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			// Members are captured before the base removal, while the type can still be looked up,
 			// so their address entries can be released afterwards.
 			ArrayList memberList = GetMemberList(DataTypeName);
-			uint num = base.RemoveDataType(DataTypeName);
-			if (num == 0)
+			uint result = base.RemoveDataType(DataTypeName);
+			if (result == 0)
 			{
 				RemoveAddressInfo(memberList);
 			}
-			return num;
+			return result;
 		}
 
 		protected override void AnalyzeAddressInfoToList(
@@ -465,7 +465,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			ArrayList ScopeList,
 			ArrayList AddrInfoList)
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList addressList = new ArrayList();
 			foreach (TagInfo tag in TagList)
 			{
 				byte[] deviceItem = GetDeviceItem(tag, DataTypeList, AddrInfoList);
@@ -477,7 +477,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				else
 				{
-					tag.Info1 = (uint)arrayList.Add(deviceItem);
+					tag.Info1 = (uint)addressList.Add(deviceItem);
 				}
 			}
 			foreach (TagDataType dataType in DataTypeList)
@@ -488,30 +488,30 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				}
 				foreach (TagInfo member in dataType.MemberList)
 				{
-					byte[] deviceItem2 = GetDeviceItem(member, DataTypeList, AddrInfoList);
-					if (deviceItem2 == null)
+					byte[] deviceItem = GetDeviceItem(member, DataTypeList, AddrInfoList);
+					if (deviceItem == null)
 					{
 						member.Info1 = uint.MaxValue;
 					}
 					else
 					{
-						member.Info1 = (uint)arrayList.Add(deviceItem2);
+						member.Info1 = (uint)addressList.Add(deviceItem);
 					}
 				}
 			}
-			return arrayList;
+			return addressList;
 		}
 
 		protected override object GetExportAddressInfo(
 			TagInfo tagInfo)
 		{
-			if (!(GetAddressInfo(tagInfo) is byte[] button))
+			if (!(GetAddressInfo(tagInfo) is byte[] deviceItem))
 			{
 				return null;
 			}
 			// Bit addresses are formatted differently from word-sized ones.
-			bool p3 = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(tagInfo.Type);
-			if (TAGAddressInfoToString(Model, button, out string DeviceAddr, p3) != 0)
+			bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(tagInfo.Type);
+			if (TAGAddressInfoToString(Model, deviceItem, out string DeviceAddr, isBit) != 0)
 			{
 				return null;
 			}
@@ -525,23 +525,23 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return AddressInfo;
 			}
-			ArrayList arrayList = new ArrayList();
+			ArrayList addressList = new ArrayList();
 			foreach (TagInfo member in dataType.MemberList)
 			{
-				bool p3 = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(member.Type);
+				bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(member.Type);
 				string DeviceAddr = string.Empty;
-				if (GetAddressInfo(member) is byte[] array)
+				if (GetAddressInfo(member) is byte[] deviceItem)
 				{
-					if (TAGAddressInfoToString(Model, array, out DeviceAddr, p3) != 0)
+					if (TAGAddressInfoToString(Model, deviceItem, out DeviceAddr, isBit) != 0)
 					{
 						return null;
 					}
-					member.Info1 = (uint)arrayList.Add(DeviceAddr);
+					member.Info1 = (uint)addressList.Add(DeviceAddr);
 					continue;
 				}
 				return null;
 			}
-			return arrayList;
+			return addressList;
 		}
 
 		protected override TagDataType GetExportTagDataType(
@@ -555,8 +555,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			xmlWriter.WriteStartElement("TagFileInformation");
 			m_iS7Series.SetModel(Model);
-			string value = m_iS7Series.ToString();
-			xmlWriter.WriteElementString(TAGFILEINFO_SERIES_ELEMENT, value);
+			string seriesName = m_iS7Series.ToString();
+			xmlWriter.WriteElementString(TAGFILEINFO_SERIES_ELEMENT, seriesName);
 			// The low bit of Model selects the device-name language written to the export file.
 			if (0 == (Model & 1))
 			{
@@ -576,7 +576,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return false;
 			}
-			char[] array = new char[]
+			char[] invalidChars = new char[]
 			{
 				'"',
 				'&',
@@ -590,7 +590,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				'/',
 				'?'
 			};
-			if (TagFileName.IndexOfAny(array) != -1)
+			if (TagFileName.IndexOfAny(invalidChars) != -1)
 			{
 				return false;
 			}
@@ -608,24 +608,24 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRING)
 			{
-				decimal d;
+				decimal leafCount;
 				// Leaf count is the bit-field size in bytes, less 2 when it exceeds 2; e.g.
 				// DataSize 64 gives 8 bytes and 6 leaves, DataSize 16 gives 2.
-				uint num = DataType.DataSize / 8u;
-				if (2u < num)
+				uint byteSize = DataType.DataSize / 8u;
+				if (2u < byteSize)
 				{
-					d = (num - 2u);
+					leafCount = (byteSize - 2u);
 				}
 				else
 				{
-					d = num;
+					leafCount = byteSize;
 				}
 				// A bit field under 8 bits yields zero leaves and is rejected.
-				if (d <= 0m || d > uint.MaxValue)
+				if (leafCount <= 0m || leafCount > uint.MaxValue)
 				{
 					return false;
 				}
-				DataType.LeafCount = (uint)d;
+				DataType.LeafCount = (uint)leafCount;
 				return true;
 			}
 			return base.CalcLeafCount(DataType);
@@ -641,9 +641,9 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return result;
 			}
-			bool is_BitType = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(info.TypeName, m_ImportViaGUI ? m_DataTypeList : DataTypes);
+			bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(info.TypeName, m_ImportViaGUI ? m_DataTypeList : DataTypes);
 			string DeviceAddr = string.Empty;
-			if (!(addrInfo is byte[] button) || TAGAddressInfoToString(Model, button, out DeviceAddr, is_BitType) != 0)
+			if (!(addrInfo is byte[] deviceItem) || TAGAddressInfoToString(Model, deviceItem, out DeviceAddr, isBit) != 0)
 			{
 				return result;
 			}
@@ -656,7 +656,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			// Only the low 16 bits of the address number are range-checked against
 			// MAX_ADDRESS_RANGE.
-			uint num = new TagDeviceItem(addrInfo as byte[]).AddressNo & 0xFFFF;
+			uint addressNo = new TagDeviceItem(addrInfo as byte[]).AddressNo & 0xFFFF;
 			uint result = 0u;
 			TagDataType.TypeID dataTypeID = TagDataType.GetBaseDataTypeID(info.TypeName, IsCaseSensitive: true);
 			if (dataTypeID != 0)
@@ -666,7 +666,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				case TagDataType.TypeID.LREAL:
 					// An LREAL occupies 8 bytes, so its start must leave room within 65535; the
 					// last valid start is 65528.
-					if (65528u < num)
+					if (65528u < addressNo)
 					{
 						return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
 					}
@@ -680,7 +680,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				case (uint)TagDataType.TypeID.TYPE_STRING:
 					// The last element, start + LeafCount - 1, must not pass 65535; e.g. start
 					// 65530 with 10 leaves reaches 65539 and fails.
-					if ((long)(num + tagDataType.LeafCount - 1) > MAX_ADDRESS_RANGE)
+					if ((long)(addressNo + tagDataType.LeafCount - 1) > MAX_ADDRESS_RANGE)
 					{
 						return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
 					}
@@ -750,17 +750,17 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		{
 			foreach (TagInfo targetTagInfo in targetTagInfoList)
 			{
-				int num = 0;
+				int deletedBelow = 0;
 				foreach (TagInfo delTagInfo in delTagInfoList)
 				{
 					if (delTagInfo.Info1 < targetTagInfo.Info1)
 					{
-						num++;
+						deletedBelow++;
 					}
 				}
-				if (num > 0)
+				if (deletedBelow > 0)
 				{
-					targetTagInfo.Info1 -= (uint)num;
+					targetTagInfo.Info1 -= (uint)deletedBelow;
 				}
 			}
 		}
@@ -768,7 +768,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		public bool RemoveTagDataTypeIncludingFollowers(
 			string typeName)
 		{
-			bool flag = false;
+			bool removed = false;
 			// A type is removed only when no tag or type still uses it; after removal its
 			// referenced types are tried in turn, so chains of unused types are cleared.
 			if (!IsBaseDataType(typeName) && !IsUsingDataType(typeName))
@@ -776,28 +776,28 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				ArrayList linkageDataTypeName = GetLinkageDataTypeName(typeName);
 				if (RemoveDataType(typeName) == 0)
 				{
-					flag = true;
+					removed = true;
 					foreach (string item in linkageDataTypeName)
 					{
 						RemoveTagDataTypeIncludingFollowers(item);
 					}
 				}
 			}
-			return flag;
+			return removed;
 		}
 
 		protected ArrayList GetLinkageDataTypeName(
 			string TypeName)
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList names = new ArrayList();
 			if (IsBaseDataType(TypeName))
 			{
-				return arrayList;
+				return names;
 			}
 			TagDataType userDefinedDataType = GetUserDefinedDataType(TypeName);
 			if (userDefinedDataType == null)
 			{
-				return arrayList;
+				return names;
 			}
 			switch (userDefinedDataType.Type)
 			{
@@ -806,7 +806,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				string dataTypeName = GetDataTypeName(userDefinedDataType.SubInfo.BaseType);
 				if (!IsBaseDataType(dataTypeName))
 				{
-					arrayList.Add(dataTypeName);
+					names.Add(dataTypeName);
 				}
 				break;
 			}
@@ -817,31 +817,31 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					{
 						if (!IsBaseDataType(member.TypeName))
 						{
-							arrayList.Add(member.TypeName);
+							names.Add(member.TypeName);
 						}
 					}
 				}
 				break;
 			}
-			return arrayList;
+			return names;
 		}
 
 		private ArrayList GetMemberList(
 			string TypeName)
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList members = new ArrayList();
 			if (!(GetUserDefinedDataType(TypeName) is TagDataType tagDataType))
 			{
-				return arrayList;
+				return members;
 			}
 			if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT && tagDataType.MemberList != null)
 			{
-				foreach (TagInfo memberList in tagDataType.MemberList)
+				foreach (TagInfo member in tagDataType.MemberList)
 				{
-					arrayList.Add(memberList);
+					members.Add(member);
 				}
 			}
-			return arrayList;
+			return members;
 		}
 
 		private IDriverAPIs GetDriverAPIs()
@@ -948,10 +948,10 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				// before any member is checked.
 				if (structureInfo.MemberList.Count == addrList.Count)
 				{
-					foreach (TagInfo memberList in structureInfo.MemberList)
+					foreach (TagInfo member in structureInfo.MemberList)
 					{
-						object addressInfo = GetAddressInfo(memberList, addrList);
-						result = IsValidAddressInfo(memberList, addressInfo, OverWrite);
+						object addressInfo = GetAddressInfo(member, addrList);
+						result = IsValidAddressInfo(member, addressInfo, OverWrite);
 						if (result != 0)
 						{
 							break;
@@ -971,10 +971,10 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 			{
 				StructureInfo structureInfo = DataType.SubInfo as StructureInfo;
-				foreach (TagInfo memberList in structureInfo.MemberList)
+				foreach (TagInfo member in structureInfo.MemberList)
 				{
-					object addressInfo = GetAddressInfo(memberList, AddrList);
-					AddAddressInfoHelper(memberList, addressInfo);
+					object addressInfo = GetAddressInfo(member, AddrList);
+					AddAddressInfoHelper(member, addressInfo);
 				}
 			}
 			return 0u;
@@ -1116,8 +1116,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return null;
 			}
-			bool flag = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(tagInfo.TypeName, DataTypeList);
-			if (TagStringToAddressInfo(Model, DeviceAddr, out byte[] DeviceItem, flag) != 0)
+			bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeID(tagInfo.TypeName, DataTypeList);
+			if (TagStringToAddressInfo(Model, DeviceAddr, out byte[] DeviceItem, isBit) != 0)
 			{
 				return null;
 			}
@@ -1132,56 +1132,56 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			{
 				return null;
 			}
-			byte[] array = new byte[Buffer.Length];
+			byte[] buffer = new byte[Buffer.Length];
 			// MemberwiseClone shares every list, so each one is replaced with a fresh list of
 			// cloned items before Save and Load; otherwise edits to the backup would alter this
 			// file.
-			S7_TagFile s7_TagFile = MemberwiseClone() as S7_TagFile;
-			s7_TagFile.AddressInfo = new ArrayList();
-			foreach (byte[] item in AddressInfo)
+			S7_TagFile copy = MemberwiseClone() as S7_TagFile;
+			copy.AddressInfo = new ArrayList();
+			foreach (byte[] deviceItem in AddressInfo)
 			{
-				s7_TagFile.AddressInfo.Add(item.Clone());
+				copy.AddressInfo.Add(deviceItem.Clone());
 			}
-			s7_TagFile.DataTypes = new TagDataList(_UseUnicode);
+			copy.DataTypes = new TagDataList(_UseUnicode);
 			foreach (TagDataType dataType in DataTypes)
 			{
-				s7_TagFile.DataTypes.Add(Clone(dataType));
+				copy.DataTypes.Add(Clone(dataType));
 			}
-			s7_TagFile.ScopeInfos = new TagDataList(_UseUnicode);
+			copy.ScopeInfos = new TagDataList(_UseUnicode);
 			foreach (ScopeInfo scopeInfo in ScopeInfos)
 			{
-				s7_TagFile.ScopeInfos.Add(Clone(scopeInfo));
+				copy.ScopeInfos.Add(Clone(scopeInfo));
 			}
-			s7_TagFile.Tag16BitType = new TagDataList(_UseUnicode);
-			foreach (TagInfo item2 in Tag16BitType)
+			copy.Tag16BitType = new TagDataList(_UseUnicode);
+			foreach (TagInfo tagInfo in Tag16BitType)
 			{
-				s7_TagFile.Tag16BitType.Add(Clone(item2));
+				copy.Tag16BitType.Add(Clone(tagInfo));
 			}
-			s7_TagFile.Tag8BitType = new TagDataList(_UseUnicode);
-			foreach (TagInfo item3 in Tag8BitType)
+			copy.Tag8BitType = new TagDataList(_UseUnicode);
+			foreach (TagInfo tagInfo in Tag8BitType)
 			{
-				s7_TagFile.Tag8BitType.Add(Clone(item3));
+				copy.Tag8BitType.Add(Clone(tagInfo));
 			}
-			s7_TagFile.Tag32BitType = new TagDataList(_UseUnicode);
-			foreach (TagInfo item4 in Tag32BitType)
+			copy.Tag32BitType = new TagDataList(_UseUnicode);
+			foreach (TagInfo tagInfo in Tag32BitType)
 			{
-				s7_TagFile.Tag32BitType.Add(Clone(item4));
+				copy.Tag32BitType.Add(Clone(tagInfo));
 			}
-			s7_TagFile.Tag64BitType = new TagDataList(_UseUnicode);
-			foreach (TagInfo item5 in Tag64BitType)
+			copy.Tag64BitType = new TagDataList(_UseUnicode);
+			foreach (TagInfo tagInfo in Tag64BitType)
 			{
-				s7_TagFile.Tag64BitType.Add(Clone(item5));
+				copy.Tag64BitType.Add(Clone(tagInfo));
 			}
-			s7_TagFile.TagUdefType = new TagDataList(_UseUnicode);
-			foreach (TagInfo item6 in TagUdefType)
+			copy.TagUdefType = new TagDataList(_UseUnicode);
+			foreach (TagInfo tagInfo in TagUdefType)
 			{
-				s7_TagFile.TagUdefType.Add(Clone(item6));
+				copy.TagUdefType.Add(Clone(tagInfo));
 			}
 			// Serializes this file into a buffer of the old buffer's length and loads it into the
 			// copy.
-			Save(ref array);
-			s7_TagFile.Load(ref array, (uint)array.Length);
-			return s7_TagFile;
+			Save(ref buffer);
+			copy.Load(ref buffer, (uint)buffer.Length);
+			return copy;
 		}
 
 		private void BackupInfo(
@@ -1239,7 +1239,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				m_ImportViaGUI = true;
 				ResourceManager resourceManager = new ResourceManager("BradeVel.Drivers.SIES7TCP.TagData.TagDataString", Assembly.GetExecutingAssembly());
 				string caption = resourceManager.GetString((importKind == ImportKind.Import) ? "TITLE_IMPORT" : "TITLE_SIZE_CHECK");
-				string text = string.Format(resourceManager.GetString((importKind == ImportKind.Import) ? "MESSAGE_IMPORT" : "MESSAGE_SIZE_CHECK"));
+				string message = string.Format(resourceManager.GetString((importKind == ImportKind.Import) ? "MESSAGE_IMPORT" : "MESSAGE_SIZE_CHECK"));
 				uint maxSize = base.MaxSize;
 				try
 				{
@@ -1251,7 +1251,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 						BackupInfo(DataTypeList, TagList, restore: false);
 						BackupLists(restore: false);
 					}
-					using (TagDataProgressForm messageForm = new TagDataProgressForm(caption, text))
+					using (TagDataProgressForm messageForm = new TagDataProgressForm(caption, message))
 					{
 						// The counter's range is the tag count; SetTagInfoInformation advances it
 						// once per tag.
@@ -1304,16 +1304,16 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			// BinarySearch only finds the type if m_DataTypeList is sorted by Name with
 			// ordinal-insensitive string.Compare semantics matching DataTypeSearch; an unsorted
 			// list makes lookups miss and the type is reported as not importable.
-			int num = m_DataTypeList.BinarySearch(typeName, new DataTypeSearch());
-			if (num < 0)
+			int index = m_DataTypeList.BinarySearch(typeName, new DataTypeSearch());
+			if (index < 0)
 			{
 				return false;
 			}
-			TagDataType tagDataType = (TagDataType)m_DataTypeList[num];
+			TagDataType tagDataType = (TagDataType)m_DataTypeList[index];
 			// An OverWriteMode of 0 means the existing type is never checked for a conflict here.
 			if (m_OverWrite != 0 && ContainsDataType(tagDataType.Name))
 			{
-				bool flag = true;
+				bool skip = true;
 				if (m_OverWrite == TagFile.OverWriteMode.Confirm)
 				{
 					TagDataConfirmForm.TagDataDialogResult tagDataDialogResult = default(TagDataConfirmForm.TagDataDialogResult);
@@ -1327,18 +1327,18 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					{
 					case TagDataConfirmForm.TagDataDialogResult.YesToAll:
 						m_OverWrite = TagFile.OverWriteMode.YesToAll;
-						flag = false;
+						skip = false;
 						break;
 					case TagDataConfirmForm.TagDataDialogResult.NoToAll:
 						m_OverWrite = TagFile.OverWriteMode.NoToAll;
-						flag = true;
+						skip = true;
 						break;
 					case TagDataConfirmForm.TagDataDialogResult.Yes:
-						flag = false;
+						skip = false;
 						break;
 					}
 				}
-				if (flag)
+				if (skip)
 				{
 					m_FinishedList.Add(typeName, tagDataType);
 					m_Log.AddLogWithResource(ImportLog.DataKind.DataType, LogList.LogKind.Information, typeName, "XML_INFO_SKIP_EXIST");
@@ -1348,17 +1348,17 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			if (SetBaseTypeID(tagDataType) && SetMemberTypeID(tagDataType))
 			{
 				ArrayList addressInfoList = GetAddressInfoList(tagDataType, m_AddrInfoList);
-				uint num2 = AddTagDataType(tagDataType, addressInfoList, true);
+				uint result = AddTagDataType(tagDataType, addressInfoList, true);
 				// Recorded as finished even when AddTagDataType fails, so the error is logged only
 				// once.
 				m_FinishedList.Add(tagDataType.Name, tagDataType);
-				if (num2 == 0)
+				if (result == 0)
 				{
 					m_Log.AddLogWithResource(ImportLog.DataKind.DataType, LogList.LogKind.Information, tagDataType.Name, "XML_INFO_IMPORT_SUCCESS");
 					m_Log[ImportLog.DataKind.DataType].SuccessCount++;
 					return true;
 				}
-				m_Log.AddLog(ImportLog.DataKind.DataType, LogList.LogKind.Error, tagDataType.Name, num2);
+				m_Log.AddLog(ImportLog.DataKind.DataType, LogList.LogKind.Error, tagDataType.Name, result);
 				m_Log[ImportLog.DataKind.DataType].ErrorCount++;
 			}
 			return false;
@@ -1367,14 +1367,14 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		public override uint GetDataTypeNo(
 			string DataTypeName)
 		{
-			uint num = base.GetDataTypeNo(DataTypeName);
+			uint typeNo = base.GetDataTypeNo(DataTypeName);
 			// During a GUI import an unknown type name triggers importing that type on demand,
 			// then its number is looked up again.
-			if (m_ImportViaGUI && num == 0 && ImportDataTypeHelper(DataTypeName))
+			if (m_ImportViaGUI && typeNo == 0 && ImportDataTypeHelper(DataTypeName))
 			{
-				num = base.GetDataTypeNo(DataTypeName);
+				typeNo = base.GetDataTypeNo(DataTypeName);
 			}
-			return num;
+			return typeNo;
 		}
 
 		protected override uint SetTagInfoInformation(
