@@ -510,7 +510,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				return null;
 			}
 			// Bit addresses are formatted differently from word-sized ones.
-			bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(tagInfo.Type);
+			bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArray(tagInfo.Type);
 			if (TAGAddressInfoToString(Model, deviceItem, out string DeviceAddr, isBit) != 0)
 			{
 				return null;
@@ -528,7 +528,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			ArrayList addressList = new ArrayList();
 			foreach (TagInfo member in dataType.MemberList)
 			{
-				bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArrray(member.Type);
+				bool isBit = (uint)TagDataType.TypeID.TYPE_BIT == GetBaseTypeForStructArray(member.Type);
 				string DeviceAddr = string.Empty;
 				if (GetAddressInfo(member) is byte[] deviceItem)
 				{
@@ -853,7 +853,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			return _DrvAPIs;
 		}
 
-		public uint GetBaseTypeForStructArrray(
+		public uint GetBaseTypeForStructArray(
 			uint TagType)
 		{
 			if (IsUserDefinedDataType(TagType))
@@ -865,7 +865,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_ARRAY)
 				{
 					ArrayInfo arrayInfo = (ArrayInfo)tagDataType.SubInfo;
-					return GetBaseTypeForStructArrray(arrayInfo.BaseType);
+					return GetBaseTypeForStructArray(arrayInfo.BaseType);
 				}
 				if (tagDataType.Type == (uint)TagDataType.TypeID.TYPE_STRUCT)
 				{
@@ -873,7 +873,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 					// A structure's base type is taken from its first member; a structure with no
 					// members would throw here.
 					TagInfo tagInfo = (TagInfo)structureInfo.MemberList[0];
-					return GetBaseTypeForStructArrray(tagInfo.Type);
+					return GetBaseTypeForStructArray(tagInfo.Type);
 				}
 				return tagDataType.Type;
 			}

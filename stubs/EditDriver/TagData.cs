@@ -252,12 +252,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			OTHER = 7,
 		}
 
-		public enum BaseType : uint
-		{
-			NONE = 0,
-			STRUCT_ARRAY = 1,
-		}
-
 		/// <summary>Type numbers from here on are user types, in the order of the tag file's list.</summary>
 		public const uint USER_TYPE_START = 41;
 		private static readonly string[] Names =

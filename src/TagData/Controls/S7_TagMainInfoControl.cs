@@ -138,17 +138,17 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
 		{
 			Byte[]		AddressInfo = (Byte[])addressInfo;
 			S7_TagFile	TagFile = (S7_TagFile)_TagFile;
-			// Struct-array tags need a different address layout, so the base type is resolved
-			// before the bytes are converted.
-			bool IsStructArray = (TagFile.GetBaseTypeForStructArrray(tagInfo.Type) == (uint)TagDataType.BaseType.STRUCT_ARRAY);
-			string AdressString = String.Empty;
-			uint res = TagFile.TAGAddressInfoToString(_TagFile.Model, AddressInfo, out AdressString, IsStructArray);
+			// Bit tags take a bit address, so the base type is resolved through arrays and
+			// structures before the bytes are converted.
+			bool IsBit = (TagFile.GetBaseTypeForStructArray(tagInfo.Type) == (uint)TagDataType.TypeID.TYPE_BIT);
+			string AddressString = String.Empty;
+			uint res = TagFile.TAGAddressInfoToString(_TagFile.Model, AddressInfo, out AddressString, IsBit);
 			// A conversion error gives null rather than a partial string, so the cell shows
 			// nothing.
 			if (TAGEDIT_ERROR.TAGEDIT_NO_ERROR != res)
 				return null;
 			else
-				return AdressString;
+				return AddressString;
 		}
 
 		/// <summary>

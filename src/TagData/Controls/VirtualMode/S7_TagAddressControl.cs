@@ -116,13 +116,13 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls.VirtualMode
 
 
 			// アドレス文字列変換
-			uint TypeBase = TagFile.GetBaseTypeForStructArrray(MyTagInfo.Type);
-			bool IsStructArray = false;
-			if(TypeBase == (uint)TagDataType.BaseType.STRUCT_ARRAY)
-				IsStructArray = true;
+			uint TypeBase = TagFile.GetBaseTypeForStructArray(MyTagInfo.Type);
+			bool IsBit = false;
+			if(TypeBase == (uint)TagDataType.TypeID.TYPE_BIT)
+				IsBit = true;
 			// The result code is ignored; on failure the out string from the conversion is
 			// returned as it is.
-			TagFile.TAGAddressInfoToString(this.Model, AddressInfo, out sAddressString, IsStructArray);
+			TagFile.TAGAddressInfoToString(this.Model, AddressInfo, out sAddressString, IsBit);
 			return sAddressString;			
 		}
 	}
