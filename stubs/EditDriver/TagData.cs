@@ -238,16 +238,11 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 		public enum TypeGroup
 		{
 			BIT = 0,
-			Bool = BIT,
 			BYTE = 1,
-			Byte = BYTE,
 			WORD = 2,
-			Word = WORD,
 			DWORD = 3,
-			Dword = DWORD,
 			LWORD = 4,
 			DFLOAT = 5,
-			Real = DFLOAT,
 			String = 6,
 			OTHER = 7,
 		}

@@ -274,7 +274,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             }
 
             // 設備名稱欄內容和點切割後參數未對應時，檢查失敗。
-            if(this.GetDeviveItem()==null){
+            if(this.GetDeviceItem()==null){
                 _AddressTxt.SelectAll();
                 _AddressTxt.Focus();
                 return TAGEDIT_ERROR.TAGEDIT_INVALID_ADDRESS;
@@ -314,7 +314,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
         /// <returns>回傳設定過後的位置資訊。</returns>
         public override Object GetAddressInfo(TagInfo Info)
         {
-            return GetDeviveItem();
+            return GetDeviceItem();
         }
 
         #endregion EditTagControl 類別衍生實作成員
@@ -332,7 +332,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             // Info1 holds the index of this tag's raw address record in the tag file's address
             // table.
             int index = (int)this._OldTagInfo.Info1;
-            byte[] model = (byte[])this._TagFile.AddressInfo[index];
+            byte[] devItem = (byte[])this._TagFile.AddressInfo[index];
             TagDataType.TypeGroup grp =
                 this.GetGroupType(this._OldTagInfo.TypeName.ToUpper());
 
@@ -341,7 +341,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
 
             // The area code is little-endian in bytes 2 and 3 of the address record. For example,
             // bytes 0x84 and 0x00 give 0x0084.
-            ushort devCode = (ushort)((model[3] << 8) + model[2]);
+            ushort devCode = (ushort)((devItem[3] << 8) + devItem[2]);
 
             //由模式要求表取出設備名稱
             this._DevNameList.Text = (string)this._DevTable[(int)devCode];
@@ -354,14 +354,14 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
 
             // If the stored record cannot be turned back into text, the area stays selected but
             // the DB number, address and comment fields are left as they are.
-            if (S7TagFile.TAGAddressInfoToString( _TagFile.Model, model, out devName
+            if (S7TagFile.TAGAddressInfoToString( _TagFile.Model, devItem, out devName
                 , isBitDataType) != 0)
                 return;
             if (this._DevNameList.Text == "DB")
             {
                 // For DB areas the block number is little-endian in bytes 6 and 7. It is shown
                 // zero-padded to five digits, for example 12 becomes "00012".
-                uint dbNo = ((uint)model[7]<<8) + model[6];
+                uint dbNo = ((uint)devItem[7]<<8) + devItem[6];
                 this._DBNo.Text = string.Format("{0:00000}", dbNo);
                 // The address text is whatever follows ".DBx" in the formatted name. The 4 skips
                 // the dot, "DB" and the one-letter size code.
@@ -411,13 +411,13 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             if (this._TagFile.DataTypes != null)
             {
                 this._DataTypeList.BeginUpdate();
-                foreach( TagDataType item in (ArrayList)this._TagFile.DataTypes )
+                foreach( TagDataType item in this._TagFile.DataTypes )
                 {
                     // Only string-based user types go into the list. Existing length-specific
                     // string types stay selectable.
                     if( item.Type == (uint)TagDataType.TypeID.TYPE_STRING )
                     {
-                        this._DataTypeList.Items.Add( ((BaseNameTagData)item).Name );
+                        this._DataTypeList.Items.Add( item.Name );
                     }
                 }
                 this._DataTypeList.EndUpdate();
@@ -479,7 +479,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             TagDataType TDT = this.CreateStringDataType();
             uint ret = 0;
             //若不存在自訂型別
-            if( !((ArrayList)this._TagFile.DataTypes).Contains( TDT.HashKey ) )
+            if( !this._TagFile.DataTypes.Contains( TDT.HashKey ) )
             {
                 // 把自訂型別放入變數登錄之前，變數型別長度已檢查過，保證有可能放入。
                 ret = this._TagFile.AddTagDataType( TDT, false );
@@ -517,7 +517,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
         /// 取得設備位置資訊。
         /// </summary>
         /// <returns>回傳設備位置資訊。</returns>
-        private byte[] GetDeviveItem()
+        private byte[] GetDeviceItem()
         {
             S7_TagFile S7TagFile = this._TagFile as S7_TagFile;
             if (S7TagFile == null)
@@ -525,15 +525,12 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
                 return null;
             }
 
-            // This buffer is replaced by the out parameter of the parse call. It only fixes the
-            // size used if parsing is skipped.
-            byte[] newInfo4Tag = new byte[this._TagFile.GetAddressInfoSize()];
             bool isBitDataType = S7TagFile.GetBaseTypeID(this._DataTypeList.Text, S7TagFile.DataTypes)
                 == (uint)TagDataType.TypeID.TYPE_BIT;
 
             string devName = this.GetDeviceAddress();
             if (S7TagFile.TagStringToAddressInfo(_TagFile.Model,
-                devName, out newInfo4Tag, isBitDataType) != 0)
+                devName, out byte[] newInfo4Tag, isBitDataType) != 0)
             {
                 return null;
             }
@@ -578,21 +575,21 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
                 //依型別轉換名稱
                 switch (GetGroupType(this._DataTypeList.Text))
                 {
-                    case TagDataType.TypeGroup.Bool:
+                    case TagDataType.TypeGroup.BIT:
                         devName += string.Format(".DBX{0}", this._AddressTxt.Text);
                         break;
 
-                    case TagDataType.TypeGroup.Byte:
+                    case TagDataType.TypeGroup.BYTE:
                     case TagDataType.TypeGroup.String:
                         devName += string.Format(".DBB{0}", this._AddressTxt.Text);
                         break;
 
-                    case TagDataType.TypeGroup.Dword:
-                    case TagDataType.TypeGroup.Real:
+                    case TagDataType.TypeGroup.DWORD:
+                    case TagDataType.TypeGroup.DFLOAT:
                         devName += string.Format(".DBD{0}", this._AddressTxt.Text);
                         break;
 
-                    case TagDataType.TypeGroup.Word:
+                    case TagDataType.TypeGroup.WORD:
                     default:
                         devName += string.Format(".DBW{0}", this._AddressTxt.Text);
                         break;
@@ -615,7 +612,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             //取得設定
             string devName = this._DevNameList.Text;
             //啟用DB區欄位，當為DB區時啟用，否則不啟用
-            this._DBNo.Enabled = (devName == "DB") ? true : false;
+            this._DBNo.Enabled = (devName == "DB");
 
             if( this._DBNo.Enabled )
             {
@@ -651,7 +648,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
         {
             //當型別為字串時，啟用長度欄，否則不啟用
             this._StringLength.Enabled = this._DataTypeList.Text.ToUpper() ==
-                TagDataType.GetTypeName(TagDataType.TypeID.TYPE_STRING) ? true : false;
+                TagDataType.GetTypeName(TagDataType.TypeID.TYPE_STRING);
             //取得型別群組
             TagDataType.TypeGroup grp = this.GetGroupType(this._DataTypeList.Text.ToUpper());
             //初始化設備名稱列表
@@ -679,7 +676,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
         {
             // Byte is the fallback when the tag file is not an S7 file or the base type is not a
             // built-in type.
-            TagDataType.TypeGroup Result = TagDataType.TypeGroup.Byte;
+            TagDataType.TypeGroup Result = TagDataType.TypeGroup.BYTE;
 
             S7_TagFile S7TagFile = this._TagFile as S7_TagFile;
             if (S7TagFile == null)
@@ -692,11 +689,11 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             {
             // These base type numbers are mapped directly and do not use the general group lookup.
             case (uint)TagDataType.TypeID.S5TIME:
-                return TagDataType.TypeGroup.Word;
+                return TagDataType.TypeGroup.WORD;
 
             case (uint)TagDataType.TypeID.DATE_AND_TIME:
             case (uint)TagDataType.TypeID.TYPE_STRING:
-                return TagDataType.TypeGroup.Byte;
+                return TagDataType.TypeGroup.BYTE;
             }
             if( this._TagFile.IsBaseDataType( typeBase ))
             {
