@@ -14,9 +14,9 @@ namespace BradeVel.Drivers.SIES7TCP;
 /// </summary>
 public class DriverProperty : BradeVel.BaseClasses.EditDriver.DriverProperty
 {
-	public override BradeVel.BaseClasses.EditDriver.IDriverControl NewGUI(uint DriverID, string Group)
+	public override IDriverControl NewGUI(uint DriverID, string Group)
 	{
-		BradeVel.BaseClasses.EditDriver.IDriverControl driverControl = null;
+		IDriverControl driverControl = null;
 		switch (Group)
 		{
 		case "guiportlan":
@@ -25,7 +25,7 @@ public class DriverProperty : BradeVel.BaseClasses.EditDriver.DriverProperty
 		case "guimachinelan":
 			// When tag import is supported the node panel gets this provider and the PLC code, so
 			// it can work with tags instead of plain addresses.
-			driverControl = ((!this.SupportTagImport(DriverID)) ? ((BradeVel.BaseClasses.EditDriver.IDriverControl)new MachineLANControl()) : ((BradeVel.BaseClasses.EditDriver.IDriverControl)new MachineLAN_TAGControl(this, this.MyPlcCode)));
+			driverControl = !this.SupportTagImport(DriverID) ? new MachineLANControl() : new MachineLAN_TAGControl(this, this.MyPlcCode);
 			break;
 		case "guibitdevice":
 		case "guiworddevice":
@@ -36,7 +36,7 @@ public class DriverProperty : BradeVel.BaseClasses.EditDriver.DriverProperty
 			short model = System.Convert.ToInt16(this.DriverAPIs(DriverID)["dev,model"]);
 			// Tag-based PLC types edit addresses through the tag control; others use the plain
 			// device panel.
-			driverControl = (this.TagManager.IsTagPLCType(this.GetPlcCode(DriverID), (ushort)model) ? ((BradeVel.BaseClasses.EditDriver.IDriverControl)new S7_TagAddressControl(DriverID)) : ((BradeVel.BaseClasses.EditDriver.IDriverControl)new DeviceControl()));
+			driverControl = this.TagManager.IsTagPLCType(this.GetPlcCode(DriverID), (ushort)model) ? new S7_TagAddressControl(DriverID) : new DeviceControl();
 			break;
 		}
 		case "guistructuredevice":
@@ -48,9 +48,9 @@ public class DriverProperty : BradeVel.BaseClasses.EditDriver.DriverProperty
 		{
 			return null;
 		}
-		((BradeVel.BaseClasses.EditDriver.DriverControl)driverControl).TagManager = base.TagManager;
-		((BradeVel.BaseClasses.EditDriver.DriverControl)driverControl).DriverAPIs = this.DriverAPIs(DriverID);
-		((BradeVel.BaseClasses.EditDriver.DriverControl)driverControl).Group = Group;
+		((DriverControl)driverControl).TagManager = base.TagManager;
+		((DriverControl)driverControl).DriverAPIs = this.DriverAPIs(DriverID);
+		((DriverControl)driverControl).Group = Group;
 		return driverControl;
 	}
 
@@ -61,19 +61,18 @@ public class DriverProperty : BradeVel.BaseClasses.EditDriver.DriverProperty
 
 	public override object GetPropertySummary(uint DriverID, string strKey)
 	{
-		BradeVel.BaseClasses.EditDriver.DriverControl driverControl = null;
-		string text = strKey;
+		DriverControl driverControl = null;
 		// Summaries are produced by building the matching panel and asking it; any other key
 		// returns null.
-		if (text == "[node,summary]")
+		if (strKey == "[node,summary]")
 		{
-			driverControl = this.NewGUI(DriverID, "guimachinelan") as BradeVel.BaseClasses.EditDriver.DriverControl;
+			driverControl = this.NewGUI(DriverID, "guimachinelan") as DriverControl;
 		}
-		else if (text == "[lan,summary]")
+		else if (strKey == "[lan,summary]")
 		{
-			driverControl = this.NewGUI(DriverID, "guiportlan") as BradeVel.BaseClasses.EditDriver.DriverControl;
+			driverControl = this.NewGUI(DriverID, "guiportlan") as DriverControl;
 		}
-		if ((object)driverControl == null)
+		if (driverControl == null)
 		{
 			return null;
 		}
@@ -84,12 +83,12 @@ public class DriverProperty : BradeVel.BaseClasses.EditDriver.DriverProperty
 	{
 		// Name and maker come from the "String" resource in this assembly, looked up under the
 		// runtime type's namespace.
-		return new ResourceManager(base.GetType().Namespace + ".String", Assembly.GetExecutingAssembly()).GetString("Name");
+		return new ResourceManager(GetType().Namespace + ".String", Assembly.GetExecutingAssembly()).GetString("Name");
 	}
 
 	public override object GetPropertyMakerName(uint DriverID)
 	{
-		return new ResourceManager(base.GetType().Namespace + ".String", Assembly.GetExecutingAssembly()).GetString("MakerName");
+		return new ResourceManager(GetType().Namespace + ".String", Assembly.GetExecutingAssembly()).GetString("MakerName");
 	}
 
 	public override DriverTagData NewDriverTagDataHelper()
