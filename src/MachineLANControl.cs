@@ -91,7 +91,7 @@ namespace BradeVel.Drivers.SIES7TCP
         protected System.Windows.Forms.NumericUpDown udModulePosition;
         //*******************************************MOVE-E 2009.02.16 VIS900211
 
-        ///<summary>Selectable display language Japanese</summary>
+        ///<summary>Selectable display language German</summary>
         protected System.Windows.Forms.RadioButton rdGerman;
         ///<summary>Selectable display language English</summary>
         protected System.Windows.Forms.RadioButton rdEnglish;
@@ -129,7 +129,7 @@ namespace BradeVel.Drivers.SIES7TCP
         protected System.Windows.Forms.Label lbHWType;
 
         //*******************************************ADD-S 2007.7.20 Option Use Disicion
-        private String strUserOptionpFilePath;
+        private String strUserOptionFilePath;
         #endregion
 
         #region コンストラクタ/デストラクタ
@@ -571,25 +571,25 @@ namespace BradeVel.Drivers.SIES7TCP
                     case 1:
                         if (rdEnglish.Checked)//English version
                             usModel = 4;
-                        else//Japanese version
+                        else//German version
                             usModel = 5;
                         break;
                     case 2:
                         if (rdEnglish.Checked)//English version
                             usModel = 6;
-                        else//Japanese version
+                        else//German version
                             usModel = 7;
                         break;
                     case 3:
                         if (rdEnglish.Checked)//English version
                             usModel = 8;
-                        else//Japanese version
+                        else//German version
                             usModel = 9;
                         break;
                     case 4:
                         if (rdEnglish.Checked)//English version
                             usModel = 10;
-                        else//Japanese version
+                        else//German version
                             usModel = 11;
                         break;
                     default:
@@ -606,7 +606,7 @@ namespace BradeVel.Drivers.SIES7TCP
                                 usModel = 2;
                             }
                         }
-                        else//Japanese version
+                        else//German version
                         {
                             if (cbConnectionType.SelectedIndex == 0)
                             {
@@ -644,9 +644,8 @@ namespace BradeVel.Drivers.SIES7TCP
                 usModel = System.Convert.ToUInt16(tmp, 10);
 
                 // Model codes pair up by series: even codes select English, odd codes select
-                // German, and code / 2 - 2 gives the series index for codes 4 to 11. Example: 9 /
-                // 2 = 4, 4 - 2 = 2... but 9 maps to index 3, so the table below is the only
-                // authority.
+                // German, and code / 2 - 1 gives the series index for codes 4 to 11 (9 / 2 - 1 = 3); codes 10 and 11
+                // take index 4 only with the option.
                 switch (usModel)
                 {
                     case 0:
@@ -957,15 +956,15 @@ namespace BradeVel.Drivers.SIES7TCP
                 udDestWritePort.Enabled = false;
                 udDestWritePort.Visible = false;
                 //2008.10.17    Start
-                bool boolrack = true;
+                bool rackVisible = true;
                 if (cbPLCType.SelectedIndex == 1 || cbPLCType.SelectedIndex == 3)// if S7-200 or LOGO
-                    boolrack = false;
+                    rackVisible = false;
                 //2008.10.17    End
                 lbRackNo.Visible = true;
                 lbSlotNo.Visible = true;
-                udRackNo.Visible = boolrack ;   //2008.10.17
+                udRackNo.Visible = rackVisible ;   //2008.10.17
                 udRackNo.Enabled = true;
-                udSlotNo.Visible = boolrack;    //2008.10.17
+                udSlotNo.Visible = rackVisible;    //2008.10.17
                 udSlotNo.Enabled = true;
                 
                 //2008.10.17                      Start
@@ -1023,8 +1022,8 @@ namespace BradeVel.Drivers.SIES7TCP
                 // whatever is in the spins.
                 if (m_PLCSeriesIndexOrg != cbPLCType.SelectedIndex)
                 {
-                    udConnectionNo.Value = (decimal)(_S7200ConnectionNo);
-                    udModulePosition.Value = (decimal)(_S7200ModuleNo);
+                    udConnectionNo.Value = _S7200ConnectionNo;
+                    udModulePosition.Value = _S7200ModuleNo;
 
                     m_PLCSeriesIndexOrg = cbPLCType.SelectedIndex;
                 }
@@ -1168,8 +1167,8 @@ namespace BradeVel.Drivers.SIES7TCP
                         
             if(m_PLCSeriesIndexOrg != cbPLCType.SelectedIndex)
             {
-                udConnectionNo.Value = (decimal)(_LOGOConnectionNo);
-                udModulePosition.Value = (decimal)(_LOGOModuleNo);
+                udConnectionNo.Value = _LOGOConnectionNo;
+                udModulePosition.Value = _LOGOModuleNo;
                 
                 m_PLCSeriesIndexOrg = cbPLCType.SelectedIndex;
             }
@@ -1212,8 +1211,8 @@ namespace BradeVel.Drivers.SIES7TCP
             {
                 // The fifth series fills the hidden spins from the LOGO cache on a series change,
                 // so those values are what gets saved for it.
-                udConnectionNo.Value = (decimal)(_LOGOConnectionNo);
-                udModulePosition.Value = (decimal)(_LOGOModuleNo);
+                udConnectionNo.Value = _LOGOConnectionNo;
+                udModulePosition.Value = _LOGOModuleNo;
                 
                 m_PLCSeriesIndexOrg = cbPLCType.SelectedIndex;
             }
@@ -1304,7 +1303,7 @@ namespace BradeVel.Drivers.SIES7TCP
             {
                 // The flag is only ever set to true here; a missing file, missing key or any value
                 // other than 1 leaves it at its default false.
-                if(GetPrivateProfileInt("PLC_SETTING", "S7-200_SMARTSupport", 0, strUserOptionpFilePath) == 1)
+                if(GetPrivateProfileInt("PLC_SETTING", "S7-200_SMARTSupport", 0, strUserOptionFilePath) == 1)
                 {
                     b_CpuCheckOption = true;
                 }
@@ -1316,16 +1315,16 @@ namespace BradeVel.Drivers.SIES7TCP
         /// </summary>
         private Boolean UserOptionFileExists()
         { 
-            Boolean bNoFile;
+            Boolean bFileExists;
             
             Assembly asm1 = Assembly.GetAssembly(this.GetType());
             // The path is kept in a field because CheckOPTFile2 passes it to GetPrivateProfileInt
             // right after this call.
-            strUserOptionpFilePath = String.Format("{0}{1}", Path.GetDirectoryName(asm1.Location), Path.DirectorySeparatorChar);
-            strUserOptionpFilePath = strUserOptionpFilePath + "SIES7TCP2.opt";
-            bNoFile = File.Exists(strUserOptionpFilePath);
+            strUserOptionFilePath = String.Format("{0}{1}", Path.GetDirectoryName(asm1.Location), Path.DirectorySeparatorChar);
+            strUserOptionFilePath = strUserOptionFilePath + "SIES7TCP2.opt";
+            bFileExists = File.Exists(strUserOptionFilePath);
 
-            return bNoFile;
+            return bFileExists;
         }
       #endregion Check Option File Functions
     }
