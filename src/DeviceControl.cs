@@ -1,5 +1,4 @@
 using System;
-using BaseEditDriver = BradeVel.BaseClasses.EditDriver;
 using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
@@ -1209,7 +1208,7 @@ namespace BradeVel.Drivers.SIES7TCP
 				if ((m_api.StringToDeviceItem(usModel,strAddress,ref data,bBitAddress) == 0) && 
 					(m_api.DeviceItemToString(usModel,data,ref strAddress,bBitAddress) == 0))
 				{
-					m_api["dev,address"] = (object)strAddress;
+					m_api["dev,address"] = strAddress;
 					return 0;
 				}
 			}
@@ -1282,7 +1281,7 @@ namespace BradeVel.Drivers.SIES7TCP
 				m_api.GetDefaultAddress(usModel,attribute,ref data);
 				m_api.DeviceItemToString(usModel,data,ref strAddress,bBitAddress);
 				
-				m_api["dev,address"] = (object)strAddress;
+				m_api["dev,address"] = strAddress;
 				// This returns 0 only once the default address maps to an entry in m_Tbl.
 				return DoDataExchange(bSave);
 			}

@@ -279,8 +279,7 @@ namespace BradeVel.Drivers.SIES7TCP
             if (bSave == true)
             {
                 ushort currentModel = GetPlcTypeLangModel();  // current dialog value
-                var UseTagDataGuiValue = _SelectTagControl.UseTagData;
-                if (UseTagDataGuiValue == true)
+                if (_SelectTagControl.UseTagData)
                 {
                     ushort TagDataModel = _SelectTagControl.GetSelectedTagModel();
                     if (!IsSamePLCType(TagDataModel, currentModel))
@@ -381,7 +380,7 @@ namespace BradeVel.Drivers.SIES7TCP
                 // checks.
                 res = new ResourceManager(string.Format("{0}.String", this.GetType().Namespace), Assembly.GetExecutingAssembly());
                 string message = res.GetString("PLCTypeCollisionWarning");
-                MessageBox.Show(this.FindForm() as IWin32Window, message, res.GetString("Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this.FindForm(), message, res.GetString("Title"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
             return true;

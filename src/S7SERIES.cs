@@ -192,7 +192,7 @@ namespace BradeVel.Drivers.SIES7TCP
 
             // Bit 0 of the model holds the notation and bits 1 to 3 hold the series, so model 7
             // (binary 0111) gives series 3 (S7_1200) with German notation.
-            _Series = (PLC_SERIES)(ushort)((usModel >> 1) & 0x000F);
+            _Series = (PLC_SERIES)((usModel >> 1) & 0x000F);
             // The notation flag is the lowest bit: 1 means German, 0 means English.
             _InGerman = (usModel & 0x0001) != 0;
             _InFetchWrite = _Series == PLC_SERIES.S7_300_400_FetchWrite;
@@ -216,7 +216,7 @@ namespace BradeVel.Drivers.SIES7TCP
             if ((iSelectedIndexCommType == 0) && (lSelectedIndex == 0))
                 _Series = PLC_SERIES.S7_300_400_FetchWrite;
             else
-                _Series = (PLC_SERIES)(ushort)(lSelectedIndex + 1);
+                _Series = (PLC_SERIES)(lSelectedIndex + 1);
             _InFetchWrite = _Series == PLC_SERIES.S7_300_400_FetchWrite;
             _InGerman = bGerman;
             return this;

@@ -101,10 +101,8 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
             // S7_FilterOptionControl
             // 
             this.Name = "S7_FilterOptionControl";
-            (this._FilterScopeGroup)
-            .ResumeLayout(false);
-            (this._FilterDataTypeGroup)
-            .ResumeLayout(false);
+            this._FilterScopeGroup.ResumeLayout(false);
+            this._FilterDataTypeGroup.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 		}

@@ -162,7 +162,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls
 			if((e.Column == 0) ||(e.Column == 1))
 			{
 				// 基準項目を更新
-				ChangeSortOrder(0, (int)e.Column, comp);
+				ChangeSortOrder(0, e.Column, comp);
 
 				// 並び替え実行
 				_TagListView.UpdateTagView();

@@ -105,7 +105,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData.Controls.VirtualMode
 			S7_TagFile TagFile = (S7_TagFile)TagFileObj;
 			// An Info1 index beyond the address table, or a state that already has the AddressInfo
 			// flag, gives an empty address.
-			if((TagFile.AddressInfo.Count <= (long)MyTagInfo.Info1) || ((State & TAGVIEW_PROC_STATE_CHECK.AddressInfo) == TAGVIEW_PROC_STATE_CHECK.AddressInfo))
+			if((TagFile.AddressInfo.Count <= MyTagInfo.Info1) || ((State & TAGVIEW_PROC_STATE_CHECK.AddressInfo) == TAGVIEW_PROC_STATE_CHECK.AddressInfo))
 				return sAddressString;
 
 
