@@ -31,9 +31,7 @@ namespace BradeVel.Drivers.SIES7TCP
 
         //ドライバーデータ
         private IDriverProperty _DrvProp;        //選択していたＰＬＣの種類
-#pragma warning disable 0414
         private UInt32 _MyPlcCode;
-#pragma warning restore 0414
         //ドライバーデータ
         private RadioButton _DevNameEng;
         private RadioButton _DevNameGrm;

@@ -246,9 +246,9 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 						//DB名が付いていなければ、DBxxで始まるシンボルを追加する
 						if(Buff.Symbol.Length > 0)
 						{
-							DBTag = SimSymbol.CreatetTagInfo4DB();
+							DBTag = SimSymbol.CreateTagInfo4DB();
 						} else {
-							DBTag = SimSymbol.CreatetTagInfo4DB(DBName);
+							DBTag = SimSymbol.CreateTagInfo4DB(DBName);
 						}
 
 						TagDataType type = _AnalyzeList.GetDataTypeByName(DBTag.TypeName);

@@ -184,13 +184,13 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 		}
 
 		/// <summary>The DB's tag, named by its symbol, of the DB's structure type.</summary>
-		public TagInfo CreatetTagInfo4DB()
+		public TagInfo CreateTagInfo4DB()
 		{
-			return CreatetTagInfo4DB(_Buff.Symbol);
+			return CreateTagInfo4DB(_Buff.Symbol);
 		}
 
 		/// <summary>The DB's tag under the given name, of the DB's structure type.</summary>
-		public TagInfo CreatetTagInfo4DB(string name)
+		public TagInfo CreateTagInfo4DB(string name)
 		{
 			TagInfo tag = _TagFile.NewTagInfoHelper();
 			tag.Name = name;
