@@ -609,7 +609,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 			if (DataType.Type == (uint)TagDataType.TypeID.TYPE_STRING)
 			{
 				decimal leafCount;
-				// Leaf count is the bit-field size in bytes, less 2 when it exceeds 2; e.g.
+				// A string's leaf count is its size in bytes, less 2 when it exceeds 2; e.g.
 				// DataSize 64 gives 8 bytes and 6 leaves, DataSize 16 gives 2.
 				uint byteSize = DataType.DataSize / 8u;
 				if (2u < byteSize)
@@ -620,7 +620,7 @@ namespace BradeVel.Drivers.SIES7TCP.TagData
 				{
 					leafCount = byteSize;
 				}
-				// A bit field under 8 bits yields zero leaves and is rejected.
+				// A string under 8 bits yields zero leaves and is rejected.
 				if (leafCount <= 0m || leafCount > uint.MaxValue)
 				{
 					return false;
