@@ -644,8 +644,8 @@ namespace BradeVel.Drivers.SIES7TCP
                 usModel = System.Convert.ToUInt16(tmp, 10);
 
                 // Model codes pair up by series: even codes select English, odd codes select
-                // German, and code / 2 - 1 gives the series index for codes 4 to 11 (9 / 2 - 1 = 3); codes 10 and 11
-                // take index 4 only with the option.
+                // German, and code / 2 - 1 gives the series index for codes 4 to 11, so 9 gives 3;
+                // codes 10 and 11 take index 4 only with the option.
                 switch (usModel)
                 {
                     case 0:
